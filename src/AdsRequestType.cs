@@ -1,0 +1,7 @@
+/// <summary>
+/// RANDOM is also the fallback for unknown modes and for non-Android builds.
+/// </summary>
+public enum AdsRequestType
+{
+	ADMOB, FACEBOOK, ADMOB_FACEBOOK, FACEBOOK_ADMOB, RANDOM
+}

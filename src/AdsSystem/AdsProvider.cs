@@ -1,0 +1,9 @@
+using System;
+
+namespace AdsSystem {
+	[Flags]
+	public enum AdsProvider {
+		ADMOB, // Google ads
+		ADINCUBE,
+	}
+}

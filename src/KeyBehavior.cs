@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class KeyBehavior : MonoBehaviour {
+    public ParticleSystem _ps;
+}
