@@ -85,11 +85,11 @@ public class CharacterController : MonoBehaviour
     }
 
     /// <summary>
-    /// Pickups and hazards count only while GameState is Game.
+    /// Pickups and hazards count only while GameState is Play.
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.tag == "Crystal" && gameController.GameState == GameController.GameStatement.Game)
+        if (other.gameObject.tag == "Crystal" && gameController.GameState == GameController.GameStatement.Play)
         {
             GameController.Instance.crystalAmount++;
             UIController.Instance.SetupCrystalDisplay();
@@ -100,7 +100,7 @@ public class CharacterController : MonoBehaviour
             else
                 Destroy(other.gameObject);
         }
-        else if (other.gameObject.tag == "Spike" && gameController.GameState == GameController.GameStatement.Game)
+        else if (other.gameObject.tag == "Spike" && gameController.GameState == GameController.GameStatement.Play)
         {
             // The trail is switched on only by an Insane jump during a combo (see Jump); while it
             // is on, spikes are knocked away instead of ending the game.
@@ -113,7 +113,7 @@ public class CharacterController : MonoBehaviour
                 GameController.Instance.InvokeGameOver(other.gameObject);
             }
         }
-        else if (other.gameObject.tag == "Key" && gameController.GameState == GameController.GameStatement.Game)
+        else if (other.gameObject.tag == "Key" && gameController.GameState == GameController.GameStatement.Play)
         {
             DataManager.Instance.SetKeyAmount(DataManager.Instance.GetKeyAmount() + 1);
             // The particle system is unparented before the key is deactivated, so it keeps playing
@@ -122,7 +122,7 @@ public class CharacterController : MonoBehaviour
             other.gameObject.GetComponent<KeyBehavior>()._ps.Play();
             other.gameObject.SetActive(false);
         }
-        else if (other.gameObject.tag == "TutorialTapHint" && gameController.GameState == GameController.GameStatement.Game)
+        else if (other.gameObject.tag == "TutorialTapHint" && gameController.GameState == GameController.GameStatement.Play)
         {
             // The hand hint is shown only until the platform index reaches the number of tutorial
             // hints.

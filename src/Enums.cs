@@ -1,3 +1,4 @@
+namespace AdsSystem {
 /// <summary>
 /// These string values act as identifiers. Changing one breaks any lookup or stored data that
 /// matches on the old text.
@@ -40,16 +41,17 @@ public enum AD_TYPE {
 }
 
 public enum AD_SOURCE {
-	ADMOB, FB, APPLOVIN
+	ADMOB, FB, APPLOVIN, UNITY, NONE
 }
 
 /// <summary>
 /// Lifecycle stages reported for an ad, from REQUEST through SHOW and HIDE.
 /// </summary>
 public enum AD_EVENT {
-	LOADED, FAILED, IMPRESSION, CLICKED, COMPLETED, REQUEST, SHOW, HIDE, DISABLE
+	LOADED, FAILED, IMPRESSION, CLICKED, COMPLETED, REQUEST, SHOW, HIDE, DISABLE, CLOSED, FAILEDONWATCH, INSTEAD_REWARDED
 }
 
 public enum ProviderType {
 	AdMob, Facebook, None
+}
 }

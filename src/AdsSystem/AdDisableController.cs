@@ -47,6 +47,7 @@ namespace AdsSystem
             Banner = banner;
             Interstitial = interstitial;
             Reward = reward;
+            Ids = ids;
         }
 
         public void DisableBannerAd()

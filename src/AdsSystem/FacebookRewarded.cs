@@ -133,6 +133,11 @@ namespace AdsSystem
                     // load instead of being told the spent ad is loaded.
                     rewardedVideoAd.RewardedVideoAdDidClose = () =>
                     {
+                        // Disposed before the callbacks, which may request the next ad into this field.
+                        if (rewardedVideoAd != null)
+                        {
+                            rewardedVideoAd.Dispose();
+                        }
                         didClose = true;
                         IsLoaded = false;
                         if (!_isWhatched)
@@ -155,10 +160,6 @@ namespace AdsSystem
                         }
                         // Reset before the next load so a new video starts as not watched.
                         _isWhatched = false;
-                        if (rewardedVideoAd != null)
-                        {
-                            rewardedVideoAd.Dispose();
-                        }
                     };
                     rewardedVideoAd.rewardedVideoAdActivityDestroyed = () =>
                     {

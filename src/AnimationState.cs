@@ -1,0 +1,10 @@
+/// <summary>
+/// Playback state of SpriteAnimationController.
+/// </summary>
+public enum AnimationState
+{
+    Wait,
+    InProgress,
+    InLoop,
+    Stopping
+}
