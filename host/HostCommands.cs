@@ -13,6 +13,10 @@ using UnityEngine.UI;
 public class HostCommands
 {
     public const float Frame = 1f / 60;
+    private static MapController _map;
+    private static int _lastMain;
+    private static readonly System.Reflection.MethodInfo AllowedByHero = typeof(CharacterController).GetMethod("CheckMoveBackByTap",
+        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
     private readonly TextWriter _out;
 
     public HostCommands(TextWriter output)
@@ -79,13 +83,26 @@ public class HostCommands
         return InReach();
     }
 
-    private static bool InReach()
+    public static bool InReach()
     {
         var hero = UnityEngine.Object.FindObjectOfType<CharacterController>();
         if (hero == null)
             return false;
         var found = Physics.OverlapSphere(hero.transform.position, BalanceController.Instance.jumpsRange, GameScenes.PlatformMask);
-        return found.Length != 0 && found[0].transform.position.z > hero.transform.position.z;
+        if (found.Length == 0 || !(bool)AllowedByHero.Invoke(hero, new object[] { found[0].transform }))
+            return false;
+        // Ahead along the path: a branch platform, or a main one past the last main one stood on.
+        var map = MapController.Instance;
+        if (map != _map)
+        {
+            _map = map;
+            _lastMain = 0;
+        }
+        int current = map.platformsList.IndexOf(hero.transform.parent);
+        if (current >= 0)
+            _lastMain = current;
+        int target = map.platformsList.IndexOf(found[0].transform);
+        return target < 0 || target > _lastMain;
     }
 
     private void Click(string name)

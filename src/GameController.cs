@@ -588,8 +588,11 @@ public class GameController : MonoBehaviour {
 
         if (crystalAmount >= 120) {
             deathless = true;
+            // Ends the death timer, which the ad revive stops through usedSecondChance instead.
+            StopAllCoroutines();
             characterController.ResetHeroToPlatform();
             StartCoroutine(delayTapBlock());
+            uiController.ShowGamePlay();
 
             if(deathSpike!= null)
             {

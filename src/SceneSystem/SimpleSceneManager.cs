@@ -17,7 +17,13 @@ namespace SceneSystem
         {
             AsyncOperation operation = SceneManager.LoadSceneAsync(name, LoadSceneMode.Additive);
             _loadings[name] = operation;
-            operation.completed += op => onLoaded?.Invoke();
+            // The scene loaded last is made active, so objects its scripts create belong to it and
+            // are not lost when the scene that loaded it is unloaded.
+            operation.completed += op =>
+            {
+                SceneManager.SetActiveScene(SceneManager.GetSceneByName(name));
+                onLoaded?.Invoke();
+            };
         }
 
         public static void Unload(string name, Action onUnloaded = null)

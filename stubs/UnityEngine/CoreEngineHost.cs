@@ -45,12 +45,17 @@ namespace UnityEngine
             Time.now += Time.deltaTime;
             Input.BeginFrame();
             SceneManager.RunPendingLoads();
-            foreach (var b in Behaviours())
-                if (b.enabledSent && !b.started && !b.destroyed)
-                {
-                    b.started = true;
-                    if (Send(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
-                }
+            // Again until none is left, so what a Start makes also starts before this frame's physics.
+            for (bool any = true; any;)
+            {
+                any = false;
+                foreach (var b in Behaviours())
+                    if (b.enabledSent && !b.started && !b.destroyed)
+                    {
+                        any = b.started = true;
+                        if (Send(b, "Start") is IEnumerator routine) b.StartCoroutine(routine);
+                    }
+            }
             Physics.Simulate(Time.deltaTime);
             foreach (var b in Behaviours()) if (b.started && b.enabledSent && !b.destroyed) Send(b, "Update");
             foreach (var c in coroutines.ToArray()) if (!c.done && Ready(c)) Advance(c);

@@ -124,6 +124,7 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             Console.Out.WriteLine("[" + type + "] " + text);
+            if (type == LogType.Exception) Console.Out.WriteLine(stackTrace);
             Application.Raise(text, stackTrace, type);
         }
     }

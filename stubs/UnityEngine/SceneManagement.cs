@@ -36,6 +36,13 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
+    /// <summary>A loaded scene, as GetSceneByName finds it.</summary>
+    public struct Scene
+    {
+        internal SceneData data;
+        public string name => data?.name;
+    }
+
     internal sealed class SceneData
     {
         public string name;
@@ -69,6 +76,16 @@ namespace UnityEngine.SceneManagement
         {
             var scene = loaded.Find(s => s.name == sceneName) ?? throw new ArgumentException("Scene to unload is invalid");
             return Operation(() => Unload(scene));
+        }
+
+        public static Scene GetSceneByName(string name) => new Scene { data = loaded.Find(s => s.name == name) };
+
+        /// <summary>New root objects go to the active scene; false for a scene not loaded.</summary>
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (scene.data == null || !scene.data.loaded) return false;
+            active = scene.data;
+            return true;
         }
 
         static int Index(int buildIndex) => registered.ContainsKey(buildIndex) ? buildIndex : Missing(buildIndex.ToString());
