@@ -115,7 +115,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(LogType.Log, message, "");
-        public static void LogError(object message) => Write(LogType.Error, message, new System.Diagnostics.StackTrace(1, false).ToString());
+        public static void LogError(object message) => Write(LogType.Error, message, new System.Diagnostics.StackTrace(1, true).ToString());
         public static void LogException(Exception exception) =>
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
