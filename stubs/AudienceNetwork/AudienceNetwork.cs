@@ -71,22 +71,13 @@ namespace AudienceNetwork
     }
 
     /// <summary>
-    /// Full-screen ad: LoadAd loads at once; Show spends it and, on the next frame, logs the
-    /// impression and closes, through the object given to Register. A disposed ad does nothing.
+    /// Full-screen ad: LoadAd loads at once; Show spends it and, on the next frame, reports what a
+    /// shown ad reports, through the object given to Register. A disposed ad does nothing.
     /// </summary>
-    public class InterstitialAd
+    public abstract class FullScreenAd
     {
-        public Action InterstitialAdDidLoad;
-        public Action<string> InterstitialAdDidFailWithError;
-        public Action InterstitialAdWillLogImpression;
-        public Action InterstitialAdDidClick;
-        public Action interstitialAdDidClose;
-        public Action interstitialAdActivityDestroyed;
-
         GameObject _owner;
         bool _loaded, _disposed;
-
-        public InterstitialAd(string placementId) { }
 
         public void Register(GameObject gameObject)
         {
@@ -97,35 +88,56 @@ namespace AudienceNetwork
         {
             if (_disposed) return;
             _loaded = true;
-            InterstitialAdDidLoad?.Invoke();
+            Loaded();
         }
 
         public void Show()
         {
-            if (Playback.Refused(_disposed, _loaded)) return;
+            if (_disposed) Debug.Log("AudienceNetwork: Show on a disposed ad, nothing shown");
+            if (_disposed || !_loaded) return;
             _loaded = false;
-            Playback.NextFrame(_owner, Play());
+            // Runs on the registered object, so its events stop if that object goes.
+            _owner.GetComponent<MonoBehaviour>().StartCoroutine(Play());
         }
 
         IEnumerator Play()
         {
             yield return null;
-            if (_disposed) yield break;
-            InterstitialAdWillLogImpression?.Invoke();
-            interstitialAdDidClose?.Invoke();
+            if (!_disposed) Shown();
         }
 
         public void Dispose()
         {
             _disposed = true;
         }
+
+        protected abstract void Loaded();
+        protected abstract void Shown();
     }
 
-    /// <summary>
-    /// Rewarded video: as the interstitial, and a shown video logs its impression, succeeds (the
-    /// reward) and closes.
-    /// </summary>
-    public class RewardedVideoAd
+    /// <summary>A shown interstitial logs its impression and closes.</summary>
+    public class InterstitialAd : FullScreenAd
+    {
+        public Action InterstitialAdDidLoad;
+        public Action<string> InterstitialAdDidFailWithError;
+        public Action InterstitialAdWillLogImpression;
+        public Action InterstitialAdDidClick;
+        public Action interstitialAdDidClose;
+        public Action interstitialAdActivityDestroyed;
+
+        public InterstitialAd(string placementId) { }
+
+        protected override void Loaded() => InterstitialAdDidLoad?.Invoke();
+
+        protected override void Shown()
+        {
+            InterstitialAdWillLogImpression?.Invoke();
+            interstitialAdDidClose?.Invoke();
+        }
+    }
+
+    /// <summary>A shown rewarded video logs its impression, succeeds (the reward) and closes.</summary>
+    public class RewardedVideoAd : FullScreenAd
     {
         public Action RewardedVideoAdDidLoad;
         public Action<string> RewardedVideoAdDidFailWithError;
@@ -136,61 +148,17 @@ namespace AudienceNetwork
         public Action RewardedVideoAdDidClose;
         public Action rewardedVideoAdActivityDestroyed;
 
-        GameObject _owner;
-        bool _loaded, _disposed;
-
         public RewardedVideoAd(string placementId) { }
 
         public RewardedVideoAd(string placementId, RewardData rewardData) { }
 
-        public void Register(GameObject gameObject)
-        {
-            _owner = gameObject;
-        }
+        protected override void Loaded() => RewardedVideoAdDidLoad?.Invoke();
 
-        public void LoadAd()
+        protected override void Shown()
         {
-            if (_disposed) return;
-            _loaded = true;
-            RewardedVideoAdDidLoad?.Invoke();
-        }
-
-        public void Show()
-        {
-            if (Playback.Refused(_disposed, _loaded)) return;
-            _loaded = false;
-            Playback.NextFrame(_owner, Play());
-        }
-
-        IEnumerator Play()
-        {
-            yield return null;
-            if (_disposed) yield break;
             RewardedVideoAdWillLogImpression?.Invoke();
             RewardedVideoAdDidSucceed?.Invoke();
             RewardedVideoAdDidClose?.Invoke();
-        }
-
-        public void Dispose()
-        {
-            _disposed = true;
-        }
-    }
-
-    static class Playback
-    {
-        public static bool Refused(bool disposed, bool loaded)
-        {
-            if (disposed) Debug.Log("AudienceNetwork: Show on a disposed ad, nothing shown");
-            return disposed || !loaded;
-        }
-
-        /// <summary>
-        /// Runs the shown ad on the registered object, so its events stop if that object goes.
-        /// </summary>
-        public static void NextFrame(GameObject owner, IEnumerator play)
-        {
-            owner.GetComponent<MonoBehaviour>().StartCoroutine(play);
         }
     }
 }
