@@ -78,6 +78,22 @@ public class AdsRulesTests : EngineTest
         Assert.False(GlobalAds.IsRewardAdLoaded);
     }
 
+    [Fact]
+    public void RewardedVideoServesAgainWhenItsCallbackAsksForTheNext()
+    {
+        PlayerPrefs.SetString("MainAd", AD_SOURCE.FB.ToString());
+        GlobalAds.Init(new DefauldGlobalAdController());
+        Run(0.5f);
+        int rewards = 0;
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.True(GlobalAds.IsRewardAdLoaded);
+            GlobalAds.ShowRewardAd(null, () => { rewards++; GlobalAds.RequestRewardAd(); });
+            Run(0.5f);
+        }
+        Assert.Equal(2, rewards);
+    }
+
     /// <summary>A loading screen that notes each call and answers at once.</summary>
     class LoadingScreenRecorder : ILoadingScreen
     {
