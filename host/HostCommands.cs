@@ -51,8 +51,7 @@ public class HostCommands
                 Click(parts[1]);
                 break;
             case "type":
-                Find<InputField>(parts[1]).text = parts.Length > 2 ? parts[2] : "";
-                EngineHost.Step(Frame);
+                Type(parts[1], parts.Length > 2 ? parts[2] : "");
                 break;
             case "state":
                 _out.WriteLine(State());
@@ -114,6 +113,18 @@ public class HostCommands
             return;
         }
         button.onClick.Invoke();
+        EngineHost.Step(Frame);
+    }
+
+    private void Type(string name, string text)
+    {
+        var field = Find<InputField>(name);
+        if (field == null)
+        {
+            _out.WriteLine("type: no active input field " + name);
+            return;
+        }
+        field.text = text;
         EngineHost.Step(Frame);
     }
 
