@@ -39,9 +39,5 @@ public abstract class EngineTest
         return go.AddComponent<T>();
     }
 
-    protected static void Run(float seconds, float frame = 1f / 60)
-    {
-        for (float t = 0; t < seconds; t += frame)
-            EngineHost.Step(frame);
-    }
+    protected static void Run(float seconds) => HostCommands.Wait(seconds);
 }
