@@ -163,7 +163,8 @@ public static class GameScenes
         platform.layer = PlatformLayer;
         var capsule = platform.AddComponent<CapsuleCollider>();
         capsule.radius = 0.5f;
-        capsule.height = 10f;
+        // Tall enough to reach the hero stood 20 above an up-down platform (CharacterController.Jump).
+        capsule.height = 100f;
         platform.AddComponent<MeshFilter>().mesh = new Mesh();
         platform.AddComponent<MeshRenderer>();
         var platformController = platform.AddComponent<PlatformController>();

@@ -7,15 +7,18 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// The command language of the start: wait, tap, aim, click, type and state. It does what the
-/// engine and the player would, and nothing of the game's own.
+/// The command language of the start: wait, tap, aim, click, type, state, screen and menu. It does
+/// what the engine, the editor and the player would, and nothing of the game's own.
 /// </summary>
 public class HostCommands
 {
     public const float Frame = 1f / 60;
     private static MapController _map;
     private static int _lastMain;
+    private static readonly HashSet<Transform> _stoodOn = new HashSet<Transform>();
     private static readonly System.Reflection.MethodInfo AllowedByHero = typeof(CharacterController).GetMethod("CheckMoveBackByTap",
+        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+    private static readonly System.Reflection.FieldInfo StoodOn = typeof(CharacterController).GetField("cachedPlatform",
         System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
     private readonly TextWriter _out;
 
@@ -38,7 +41,11 @@ public class HostCommands
         switch (parts[0])
         {
             case "wait":
-                Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
+                float seconds;
+                if (parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                    Wait(seconds);
+                else
+                    _out.WriteLine("wait: give the seconds to run, e.g. wait 2");
                 break;
             case "tap":
                 EngineHost.PressMouseButton(0);
@@ -48,13 +55,19 @@ public class HostCommands
                 _out.WriteLine(Aim() ? "aim: a platform is in reach" : "aim: no platform came in reach");
                 break;
             case "click":
-                Click(parts[1]);
+                Click(parts.Length > 1 ? parts[1] : "");
                 break;
             case "type":
-                Type(parts[1], parts.Length > 2 ? parts[2] : "");
+                Type(parts.Length > 1 ? parts[1] : "", parts.Length > 2 ? parts[2] : "");
                 break;
             case "state":
                 _out.WriteLine(State());
+                break;
+            case "screen":
+                Screen();
+                break;
+            case "menu":
+                Menu(parts.Length > 1 ? parts[1] : "", parts.Length > 2 ? parts[2] : "");
                 break;
             default:
                 _out.WriteLine("unknown command: " + parts[0]);
@@ -90,18 +103,26 @@ public class HostCommands
         var found = Physics.OverlapSphere(hero.transform.position, BalanceController.Instance.jumpsRange, GameScenes.PlatformMask);
         if (found.Length == 0 || !(bool)AllowedByHero.Invoke(hero, new object[] { found[0].transform }))
             return false;
-        // Ahead along the path: a branch platform, or a main one past the last main one stood on.
+        // The hero's jump refuses an up-down platform more than 0.5 above or below the one stood on.
+        var target = found[0].transform;
+        var stood = (Transform)StoodOn.GetValue(hero);
+        if (target.GetComponent<PlatformController>().isVertical && Mathf.Abs(target.position.y - stood.position.y) > 0.5f)
+            return false;
+        // Ahead along the path: a branch platform not stood on yet, a main one past the last main
+        // one stood on, or one where a branch rejoins the path.
         var map = MapController.Instance;
         if (map != _map)
         {
             _map = map;
             _lastMain = 0;
+            _stoodOn.Clear();
         }
+        _stoodOn.Add(hero.transform.parent);
         int current = map.platformsList.IndexOf(hero.transform.parent);
         if (current >= 0)
             _lastMain = current;
-        int target = map.platformsList.IndexOf(found[0].transform);
-        return target < 0 || target > _lastMain;
+        int index = map.platformsList.IndexOf(target);
+        return index < 0 ? !_stoodOn.Contains(target) : index > _lastMain || map.connecntedPlatforms.Contains(target);
     }
 
     private void Click(string name)
@@ -112,7 +133,7 @@ public class HostCommands
             _out.WriteLine("click: no active button " + name);
             return;
         }
-        button.onClick.Invoke();
+        Handle(button.onClick.Invoke);
         EngineHost.Step(Frame);
     }
 
@@ -124,8 +145,55 @@ public class HostCommands
             _out.WriteLine("type: no active input field " + name);
             return;
         }
-        field.text = text;
+        Handle(() => field.text = text);
         EngineHost.Step(Frame);
+    }
+
+    /// <summary>Calls a UI handler as the engine's event system does: an exception is logged and play goes on.</summary>
+    private static void Handle(Action handler)
+    {
+        try
+        {
+            handler();
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
+    }
+
+    /// <summary>Each shown Text, Slider and InputField with its value, one a line.</summary>
+    private void Screen()
+    {
+        foreach (var o in EngineHost.Objects.Where(o => o.activeInHierarchy))
+        {
+            var text = o.GetComponent<Text>();
+            var slider = o.GetComponent<Slider>();
+            var field = o.GetComponent<InputField>();
+            if (text != null)
+                _out.WriteLine(o.name + ": " + text.text);
+            if (slider != null)
+                _out.WriteLine(o.name + ": " + slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            if (field != null)
+                _out.WriteLine(o.name + ": " + field.text);
+        }
+    }
+
+    /// <summary>As the editor's context menu: calls the [ContextMenu] method of that label on the object's components.</summary>
+    private void Menu(string name, string label)
+    {
+        foreach (var component in EngineHost.Objects.Where(o => o.name == name).SelectMany(o => o.GetComponents<MonoBehaviour>()))
+        {
+            var method = component.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.GetCustomAttributes(typeof(ContextMenu), true).Cast<ContextMenu>().Any(a => a.menuItem == label));
+            if (method == null)
+                continue;
+            _out.WriteLine("menu: called " + component.GetType().Name + "." + method.Name);
+            Handle(() => method.Invoke(component, System.Reflection.BindingFlags.DoNotWrapExceptions, null, null, null));
+            EngineHost.Step(Frame);
+            return;
+        }
+        _out.WriteLine("menu: no " + label + " on " + name);
     }
 
     private static T Find<T>(string name) where T : Component
@@ -153,7 +221,10 @@ public class HostCommands
         parts.Add("level=" + PlayerPrefs.GetInt("levelNumber"));
         parts.Add("keys=" + PlayerPrefs.GetInt("KeyAmount"));
         parts.Add("chests=" + PlayerPrefs.GetInt("ChestCount"));
-        parts.Add("screens=" + string.Join(",", GameScenes.Screens.Where(Shown)));
+        var screens = GameScenes.Screens.Where(Shown).ToList();
+        if (GlobalAdsService.GlobalAds.IsVideoInCutCrossPromoShown)
+            screens.Add("promo");
+        parts.Add("screens=" + string.Join(",", screens));
         return string.Join(" ", parts);
     }
 }

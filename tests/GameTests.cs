@@ -260,6 +260,50 @@ public class GameTests : EngineTest, IDisposable
         Assert.Equal(2, PlayerPrefs.GetInt("levelNumber"));
     }
 
+    /// <summary>Plays the level as a user types it, aim then tap; returns the platforms stood on.</summary>
+    List<Transform> AimAndTapThrough()
+    {
+        int level = PlayerPrefs.GetInt("levelNumber");
+        var stood = new List<Transform>();
+        for (int i = 0; i < 60 && PlayerPrefs.GetInt("levelNumber") == level; i++)
+        {
+            Do("aim", "tap");
+            stood.Add(Hero.parent);
+        }
+        Assert.Equal(level + 1, PlayerPrefs.GetInt("levelNumber"));
+        return stood;
+    }
+
+    /// <summary>
+    /// Seed 1 makes level 5 with an up-down set; seed 24 makes level 1 with the hero on the branch's
+    /// last platform, whose way on is the rejoining platform it has already stood on.
+    /// </summary>
+    [Fact]
+    public void AimAndTapWinAnUpDownSetAndABranchThatRejoinsBehind()
+    {
+        Start(5, seed: 1);
+        Play();
+        Assert.Contains(AimAndTapThrough(), p => p.GetComponent<PlatformController>().isVertical);
+
+        EngineHost.Reset();
+        Start(1, seed: 24);
+        Play();
+        var rejoin = MapController.Instance.connecntedPlatforms[0];
+        Assert.Equal(2, AimAndTapThrough().Count(p => p == rejoin));
+    }
+
+    [Fact]
+    public void AHandlersErrorIsLoggedAndPlayGoesOn()
+    {
+        Start(1);
+        Do("type LevelField abc");
+        Assert.Contains(logs, l => l.StartsWith("FormatException"));
+        Assert.Contains(logs, l => l.StartsWith("Error event: EXCEPTION FormatException"));
+        Play();
+        Jump();
+        Assert.Equal(1, Game.Score);
+    }
+
     [Fact]
     public void RestartPlaysAtOnceAndMenuReloadsToTheMenu()
     {
