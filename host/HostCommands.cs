@@ -18,7 +18,7 @@ public class HostCommands
     private static readonly HashSet<Transform> _stoodOn = new HashSet<Transform>();
     private static readonly System.Reflection.MethodInfo AllowedByHero = typeof(CharacterController).GetMethod("CheckMoveBackByTap",
         System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-    private static readonly System.Reflection.FieldInfo StoodOn = typeof(CharacterController).GetField("cachedPlatform",
+    private static readonly System.Reflection.FieldInfo CachedByHero = typeof(CharacterController).GetField("cachedPlatform",
         System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
     private readonly TextWriter _out;
 
@@ -38,11 +38,13 @@ public class HostCommands
         var parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0)
             return;
+        string name = parts.Length > 1 ? parts[1] : "";
+        string rest = parts.Length > 2 ? parts[2] : "";
         switch (parts[0])
         {
             case "wait":
                 float seconds;
-                if (parts.Length > 1 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                if (float.TryParse(name, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
                     Wait(seconds);
                 else
                     _out.WriteLine("wait: give the seconds to run, e.g. wait 2");
@@ -55,10 +57,10 @@ public class HostCommands
                 _out.WriteLine(Aim() ? "aim: a platform is in reach" : "aim: no platform came in reach");
                 break;
             case "click":
-                Click(parts.Length > 1 ? parts[1] : "");
+                Click(name);
                 break;
             case "type":
-                Type(parts.Length > 1 ? parts[1] : "", parts.Length > 2 ? parts[2] : "");
+                Type(name, rest);
                 break;
             case "state":
                 _out.WriteLine(State());
@@ -67,7 +69,7 @@ public class HostCommands
                 Screen();
                 break;
             case "menu":
-                Menu(parts.Length > 1 ? parts[1] : "", parts.Length > 2 ? parts[2] : "");
+                Menu(name, rest);
                 break;
             default:
                 _out.WriteLine("unknown command: " + parts[0]);
@@ -105,7 +107,7 @@ public class HostCommands
             return false;
         // The hero's jump refuses an up-down platform more than 0.5 above or below the one stood on.
         var target = found[0].transform;
-        var stood = (Transform)StoodOn.GetValue(hero);
+        var stood = (Transform)CachedByHero.GetValue(hero);
         if (target.GetComponent<PlatformController>().isVertical && Mathf.Abs(target.position.y - stood.position.y) > 0.5f)
             return false;
         // Ahead along the path: a branch platform not stood on yet, a main one past the last main
