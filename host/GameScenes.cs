@@ -49,8 +49,8 @@ public static class GameScenes
     }
 
     /// <summary>
-    /// The level list: level 0 the tutorial, 1 with a branch, a key and crystals, 2 with spikes;
-    /// the last entry is never read, and levels from there on are generated.
+    /// The level list: level 0 the tutorial, 1 with a branch, a key and crystals, 2 with spikes, 3
+    /// with two branches; levels past the list are generated.
     /// </summary>
     static LevelData[] Levels()
     {
@@ -62,7 +62,8 @@ public static class GameScenes
                 spikeSpawnProbability = 100, upDownPlatformlSpawnProbability = 100, extraSpeedProbability = 100, sizeOfSlopingPlatform = 2 },
             new LevelData { gameLength = 12, branchIndexes = new[] { 0 }, Color = 2, crystalSpawnProbability = 100, spikeSpawnProbability = 0,
                 upDownPlatformlSpawnProbability = 100, extraSpeedProbability = 100, hasLevelKey = false, sizeOfSlopingPlatform = 2 },
-            new LevelData { branchIndexes = new[] { 0 } }
+            new LevelData { gameLength = 30, branchIndexes = new[] { 4, 14 }, extrmumIndex = 3, Color = 3, hasLevelKey = false, letSpawnChest = false,
+                crystalSpawnProbability = 100, spikeSpawnProbability = 100, upDownPlatformlSpawnProbability = 100, extraSpeedProbability = 100, sizeOfSlopingPlatform = 2 }
         };
     }
 
@@ -107,7 +108,7 @@ public static class GameScenes
         Set(game, "previousCharacterPosition", previous.transform);
         Set(game, "previousSphereCollider", previousSphere);
         Set(game, "circlesForCombo", 3);
-        var particles = new GameObject[8];
+        var particles = new GameObject[4];
         for (int i = 0; i < particles.Length; i++)
             particles[i] = Obj("LevelParticles" + i, null, false);
         Set(game, "particlesArray", particles);
@@ -170,7 +171,7 @@ public static class GameScenes
         var platformController = platform.AddComponent<PlatformController>();
         platformController.meshes = new[] { new Mesh(), new Mesh() };
         Set(platformController, "lastPlatformMesh", new Mesh());
-        var materials = new Material[8];
+        var materials = new Material[4];
         for (int i = 0; i < materials.Length; i++)
             materials[i] = new Material { name = "Colour" + i };
         Set(platformController, "materialSets", materials);

@@ -110,9 +110,9 @@ public class BalanceController : MonoBehaviour
 
         private set
         {
-            // Keeps only the first instance; a later duplicate is destroyed, though the passed
+            // Keeps only the first instance; another one is destroyed, though the passed
             // value is the component, not its GameObject.
-            if (instance == null && value.GetComponent<BalanceController>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<BalanceController>() != null)
             {
                 instance = value;
             }
@@ -258,9 +258,8 @@ public class BalanceController : MonoBehaviour
     void InitializeData()
     {
         int levelNumber = DataManager.Instance.GetLevelNumber();
-        // Also sends the last entry of levelDataList to the generated branch, so only indices
-        // 0..Length-2 read stored data.
-        if (levelNumber < _dataController.levelDataList.Length - 0b1)
+        // Indices past the end of levelDataList take the generated branch.
+        if (levelNumber < _dataController.levelDataList.Length)
         {
             _levelData = GetLevelData();
 
@@ -280,9 +279,9 @@ public class BalanceController : MonoBehaviour
             }
             else
             {
-                // Random colour for data levels takes 0..7, while ResetColors and the generated
-                // branch use 0..3.
-                levelColor = UnityEngine.Random.Range(0, 0b1000);
+                // Random colour for data levels takes 0..3, as ResetColors and the generated
+                // branch do.
+                levelColor = UnityEngine.Random.Range(0, 0b100);
             }
 
             letSpawnChest = _levelData.letSpawnChest;

@@ -48,7 +48,7 @@ public class CameraController : MonoBehaviour
 
         private set
         {
-            if (instance == null && value.GetComponent<CameraController>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<CameraController>() != null)
             {
                 instance = value;
             }

@@ -32,10 +32,10 @@ public class CharacterController : MonoBehaviour
             }
             return instance;
         }
-        // Keeps the first registered instance; any later value passed in is destroyed at once.
+        // Keeps the first registered instance; any other value passed in is destroyed at once.
         private set
         {
-            if (instance == null && value.GetComponent<CharacterController>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<CharacterController>() != null)
             {
                 instance = value;
             }
@@ -164,12 +164,12 @@ public class CharacterController : MonoBehaviour
         {
             point = jumpColliders[0].ClosestPoint(transform.position);
 
-            // Records the next platform index when the target is a connected platform;
-            // CheckConnectedPlatform compares against these entries.
+            // Records the next platform index the first time the target is connected platform i,
+            // as entry i; CheckConnectedPlatform compares against these entries.
             for (int i = 0; i < BalanceController.Instance.branchIndexes.Length; i++)
             {
                 if (BalanceController.Instance.branchIndexes[0] >= 1)
-                    if (jumpColliders[0].gameObject.name == MapController.Instance.connecntedPlatforms[i].gameObject.name)
+                    if (jumpColliders[0].gameObject.name == MapController.Instance.connecntedPlatforms[i].gameObject.name && connectedPltformInt.Count == i)
                     {
                         connectedPltformInt.Add(gameController.currentPlatformIndex + 1);
 
@@ -184,6 +184,16 @@ public class CharacterController : MonoBehaviour
         }
         if (_allowToJump)
         {
+            // On a vertical platform the jump is refused, before anything is changed, when the
+            // height gap to the previous platform exceeds 0.5. This needs cachedPlatform from an
+            // earlier jump.
+            if (jumpColliders[0].GetComponent<PlatformController>().isVertical)
+            {
+                if (Mathf.Abs(jumpColliders[0].transform.position.y - cachedPlatform.transform.position.y) > 0.5f)
+                {
+                    return false;
+                }
+            }
             if (gameController.moveBack)
             {
                 currPlatformIsExtra = false;
@@ -219,15 +229,8 @@ public class CharacterController : MonoBehaviour
                 isVerticalShouldOff = false;
             }
 
-            // On a vertical platform the jump is refused when the height gap to the previous
-            // platform exceeds 0.5. This needs cachedPlatform from an earlier jump.
             if (_currPlatformController.isVertical)
             {
-                if (Mathf.Abs(jumpColliders[0].transform.position.y - cachedPlatform.transform.position.y) > 0.5f)
-                {
-                    return false;
-                }
-
                 isVerticalShouldOff = false;
                 // The hero is placed 20 units above the platform's y.
                 transform.position = new Vector3(point.x, jumpColliders[0].transform.position.y + 20, point.z);

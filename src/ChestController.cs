@@ -40,7 +40,7 @@ public class ChestController : MonoBehaviour
         }
         private set
         {
-            if (instance == null && value.GetComponent<ChestController>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<ChestController>() != null)
             {
                 instance = value;
             }
@@ -73,6 +73,8 @@ public class ChestController : MonoBehaviour
     {
         if (DataManager.Instance.GetChestCount() > 0)
         {
+            // A timer still running is stopped first, so only one ever counts down.
+            if (timer != null) StopCoroutine(timer);
             switch (DataManager.Instance.GetChestState())
             {
                 case 0:
@@ -196,6 +198,9 @@ public class ChestController : MonoBehaviour
     /// </summary>
     void ResetChestByTimer()
     {
+        if (timer != null) StopCoroutine(timer);
+
+        UIController.Instance.UpdateChestTimerValue("");
         DataManager.Instance.SetChestCount(DataManager.Instance.GetChestCount() - 1);
         DataManager.Instance.SetChestState(0);
         HasChest();
@@ -205,10 +210,6 @@ public class ChestController : MonoBehaviour
         UIController.Instance.SetupCrystalDisplay();
         Debug.Log("@executed Open Chest Menu");
         UIController.Instance.OpenChestWindow(false);
-
-        if (timer != null) StopCoroutine(timer);
-
-        UIController.Instance.UpdateChestTimerValue("");
     }
     public void ResetChestBykey()
     {

@@ -30,7 +30,7 @@ public class DataManager : MonoBehaviour
         }
         private set
         {
-            if (instance == null && value.GetComponent<DataManager>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<DataManager>() != null)
             {
                 instance = value;
             }

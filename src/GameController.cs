@@ -43,9 +43,9 @@ public class GameController : MonoBehaviour {
         }
         private set { // If there already is an instance and it's not `this` instance
 
-            // Only the first assignment is kept; any later one is destroyed at once, so a second
+            // Only the first instance is kept; any other one is destroyed at once, so a second
             // controller in the scene removes itself in Awake.
-            if (instance == null && value.GetComponent<GameController>() != null) {
+            if ((instance == null || instance == value) && value.GetComponent<GameController>() != null) {
                 //Reference the instance
                 instance = value; 
                 return;
@@ -136,8 +136,9 @@ public class GameController : MonoBehaviour {
         UserData.playsOnCurrentSession++;
         playsInSession = UserData.playsOnCurrentSession;
 
-        UserData.CheckLogin2DaysInARow();
+        // The count goes first: each check stores today's date for the next launch.
         UserData.CheckLogic7DaysInARow();
+        UserData.CheckLogin2DaysInARow();
         UserData.daysIndex = PlayerPrefs.GetInt("DaysLoginInARow");
 
         StartCoroutine(DelayedMissionListen(1f));
@@ -650,7 +651,7 @@ public class GameController : MonoBehaviour {
                 ResetHeroByReward();
                 rewardClicked = false;
                 GlobalAdsService.GlobalAds.RequestRewardAd();
-            }, () => { usedSecondChance = false; GameOver(); rewardClicked = false; GlobalAdsService.GlobalAds.RequestRewardAd(); });
+            }, () => { usedSecondChance = false; rewardClicked = false; StopAllCoroutines(); GameOver(); GlobalAdsService.GlobalAds.RequestRewardAd(); });
             return;
         }
 

@@ -130,11 +130,11 @@ public class MapController : MonoBehaviour
 
             return instance;
         }
-        // Only the first assignment is kept. A later value has its MapController component
+        // Only the first instance is kept. Another value has its MapController component
         // destroyed immediately, not its whole GameObject.
         private set
         {
-            if (instance == null && value.GetComponent<MapController>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<MapController>() != null)
                 instance = value;
             else
                 DestroyImmediate(value);
@@ -714,9 +714,11 @@ public class MapController : MonoBehaviour
 
         currentRadius = index > 0 ? ballanceController.GetUpDownPlatformRadius() : 1;
         int angle = index > 0 ? ballanceController.GetPlatformAngle(currentRadius) : 0;
+        // GeneratePlatform has already added this step's platform at index, the one this set
+        // follows.
         if (index > 0)
         {
-            currentRadius = ballanceController.CheckCollisions(angle, anglesList[index - 1], currentRadius);
+            currentRadius = ballanceController.CheckCollisions(angle, anglesList[index], currentRadius);
         }
 
         for (int i = 0; i < 3; i++)
@@ -1079,6 +1081,8 @@ public class MapController : MonoBehaviour
             cachedPrevPos = new Vector3(0, 0, 0);
             prevPosTinyPart.Clear();
             platformsBranchPlatformList.Clear();
+            anglesBranchList.Clear();
+            distancesBranchList.Clear();
         }
         
     }

@@ -30,7 +30,7 @@ public class MissionListener : MonoBehaviour
         }
         private set
         {
-            if (instance == null && value.GetComponent<MissionListener>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<MissionListener>() != null)
             {
                 instance = value;
             }

@@ -32,6 +32,8 @@ public class PickUpAnimation : MonoBehaviour
 
     IEnumerator MoveCorutine(Transform trans)
     {
+        // Each item keeps the target it was sent to, though a later Move changes _ui.
+        Transform ui = _ui;
         // Camera-local target at depth 1, centred horizontally and at height / 1.6; on a 1920 px
         // screen that is y = 1200 px.
         Vector3 centrePosition = _camera.transform.InverseTransformPoint(_camera.ScreenToWorldPoint(new Vector3(Screen.width / 2f, Screen.height / 1.6f, 1)));
@@ -48,16 +50,16 @@ public class PickUpAnimation : MonoBehaviour
             {
                 trans.localPosition = Vector3.Lerp(trans.localPosition, centrePosition, _moveToCentreSpeed * Time.deltaTime);
                 trans.localScale = Vector3.Lerp(trans.localScale, _centreScale, _scaleToCentreSpeed * 2f * Time.deltaTime);
-                trans.rotation = Quaternion.Lerp(trans.rotation, _ui.rotation, 8 * Time.deltaTime);
+                trans.rotation = Quaternion.Lerp(trans.rotation, ui.rotation, 8 * Time.deltaTime);
                 yield return null;
             }
 
             yield return new WaitForSeconds(_delayInCentre);
 
-            // This phase uses world space because _ui can be anywhere; it stops within 0.3 units.
-            while (Vector3.Distance(trans.position, _ui.position) > .3f)
+            // This phase uses world space because ui can be anywhere; it stops within 0.3 units.
+            while (Vector3.Distance(trans.position, ui.position) > .3f)
             {
-                trans.position =  Vector3.Lerp(trans.position, _ui.position, _moveToUISpeed * Time.deltaTime);
+                trans.position =  Vector3.Lerp(trans.position, ui.position, _moveToUISpeed * Time.deltaTime);
                 trans.localScale =  Vector3.Lerp(trans.localScale, _endScale, _scaleToUISpeed * Time.deltaTime);
                 yield return null;
             }

@@ -27,7 +27,7 @@ public class RankController : MonoBehaviour
         }
         private set
         {
-            if (instance == null && value.GetComponent<RankController>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<RankController>() != null)
             {
                 instance = value;
             }

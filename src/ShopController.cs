@@ -34,7 +34,7 @@ public class ShopController : MonoBehaviour
         }
         private set
         {
-            if (instance == null && value.GetComponent<ShopController>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<ShopController>() != null)
             {
                 instance = value;
             }

@@ -33,7 +33,7 @@ public class SkipLevel : MonoBehaviour
         }
         private set
         {
-            if (instance == null && value.GetComponent<SkipLevel>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<SkipLevel>() != null)
             {
                 instance = value;
             }

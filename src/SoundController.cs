@@ -34,7 +34,7 @@ public class SoundController : MonoBehaviour
         }
         private set
         {
-            if (instance == null && value.GetComponent<SoundController>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<SoundController>() != null)
             {
                 instance = value;
             }

@@ -21,7 +21,9 @@ public class SpriteAnimationController : MonoBehaviour
     {
         thisImage = GetComponent<Image>();
 
-        if (PlayOnAwake)
+        // OnEnable starts the first clip of an enabled component, so Awake plays it only for a
+        // disabled one.
+        if (PlayOnAwake && !enabled)
             Play();
 
         // Clips without a name get their list index as name.
@@ -54,7 +56,10 @@ public class SpriteAnimationController : MonoBehaviour
 
     public void StopAnimating()
     {
-        animationState = AnimationState.Stopping;
+        // With no clip playing there is nothing to stop, and a Stopping state would hold every
+        // later Play.
+        if (animationState != AnimationState.Wait)
+            animationState = AnimationState.Stopping;
     }
 
     IEnumerator Animating(SpriteAnimation animation)

@@ -21,7 +21,7 @@ public class TimeScaler : CrossSceneSingelton<TimeScaler>
         float startScale = Time.timeScale;
         float nextTimeScale = startScale;
 
-        while (nextTimeScale != timeScale)
+        while (Mathf.Abs(nextTimeScale - timeScale) > 0.001f)
         {
             // Eases from the current scale using unscaled time, so easing continues even near zero
             // scale; time 5 at 60 fps closes about 8% of the gap per frame.
@@ -29,5 +29,7 @@ public class TimeScaler : CrossSceneSingelton<TimeScaler>
             Time.timeScale = nextTimeScale;
             yield return null;
         }
+        // The ease only nears the target, so the last step sets it exactly.
+        Time.timeScale = timeScale;
     }
 }

@@ -33,7 +33,7 @@ public class TutorialController : MonoBehaviour
         }
         private set
         {
-            if (instance == null && value.GetComponent<TutorialController>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<TutorialController>() != null)
             {
                 instance = value;
             }

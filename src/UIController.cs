@@ -112,7 +112,7 @@ public class UIController : MonoBehaviour
         }
         private set
         {
-            if (instance == null && value.GetComponent<UIController>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<UIController>() != null)
             {
                 instance = value;
             }

@@ -24,10 +24,11 @@ public static class UserData
             PlayerPrefs.SetString("lastOpenedDate", todayDate);
         }
         previousDate = Convert.ToDateTime(PlayerPrefs.GetString("lastOpenedDate"), CultureInfo.InvariantCulture);
+        // Today is stored at once, so the next launch is compared with this one.
+        PlayerPrefs.SetString("lastOpenedDate", DateTime.Now.ToString(CultureInfo.InvariantCulture));
    
-        // Only the day of month is compared with yesterday's. A stored 31st and a today of the 1st
-        // gives yesterday's day 31, which counts as consecutive. Within the same month the stored
-        // date is left unchanged here.
+        // Within the month only the day is compared with yesterday's; across a month or a year the
+        // whole date is, so a stored 31st and a today of the 1st counts as consecutive.
         if (previousDate.Year == DateTime.Now.Year)
         {
             if (previousDate.Month == DateTime.Now.Month)
@@ -42,7 +43,7 @@ public static class UserData
             }
             else
             {
-                if (previousDate.Day == DateTime.Now.AddDays(-1).Day)
+                if (previousDate.Date == DateTime.Now.AddDays(-1).Date)
                 {
                     return true;
                 }
@@ -53,7 +54,7 @@ public static class UserData
         }
         else
         {
-            if (previousDate.Day == DateTime.Now.AddDays(-1).Day)
+            if (previousDate.Date == DateTime.Now.AddDays(-1).Date)
             {
                 return true;
             }
@@ -68,8 +69,8 @@ public static class UserData
     }
     
     /// <summary>
-    /// Same checks as CheckLogin2DaysInARow. A match increments daysIndex and saves it. Every other
-    /// outcome, including a second call on the same day, saves 0.
+    /// Same checks as CheckLogin2DaysInARow. A match adds one to the saved count. A second call on
+    /// the same day keeps it; every other outcome saves 0.
     /// </summary>
     public static bool CheckLogic7DaysInARow()
     {
@@ -82,6 +83,8 @@ public static class UserData
             PlayerPrefs.SetString("lastOpenedDate", todayDate);
         }
         previousDate = Convert.ToDateTime(PlayerPrefs.GetString("lastOpenedDate"), CultureInfo.InvariantCulture);
+        PlayerPrefs.SetString("lastOpenedDate", DateTime.Now.ToString(CultureInfo.InvariantCulture));
+        daysIndex = PlayerPrefs.GetInt("DaysLoginInARow");
    
         if (previousDate.Year == DateTime.Now.Year)
         {
@@ -96,10 +99,14 @@ public static class UserData
                         return true;
                     }
                 }
+                else
+                {
+                    return false;
+                }
             }
             else
             {
-                if (previousDate.Day == DateTime.Now.AddDays(-1).Day)
+                if (previousDate.Date == DateTime.Now.AddDays(-1).Date)
                 {
                     daysIndex++;
                     PlayerPrefs.SetInt("DaysLoginInARow",daysIndex);
@@ -112,7 +119,7 @@ public static class UserData
         }
         else
         {
-            if (previousDate.Day == DateTime.Now.AddDays(-1).Day)
+            if (previousDate.Date == DateTime.Now.AddDays(-1).Date)
             {
                 daysIndex++;
                 PlayerPrefs.SetInt("DaysLoginInARow",daysIndex);

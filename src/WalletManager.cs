@@ -32,7 +32,7 @@ public class WalletManager : MonoBehaviour
         }
         private set
         {
-            if (instance == null && value.GetComponent<WalletManager>() != null)
+            if ((instance == null || instance == value) && value.GetComponent<WalletManager>() != null)
             {
                 instance = value;
             }

@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using AdsSystem;
 using GlobalAdsService;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -22,14 +26,23 @@ public class GameTests : EngineTest, IDisposable
         Application.logMessageReceived += onLog;
     }
 
-    public void Dispose() => Application.logMessageReceived -= onLog;
+    readonly AdIds adMobIds = AdsConfig.AdMob, facebookIds = AdsConfig.Facebook;
 
-    /// <summary>Starts at a level; network picks the ads' first network (a drawn UNITY has no ads).</summary>
-    void Start(int level, int crystals = 0, string network = "ADMOB", int seed = 7)
+    public void Dispose()
+    {
+        Application.logMessageReceived -= onLog;
+        AdsConfig.AdMob = adMobIds;
+        AdsConfig.Facebook = facebookIds;
+    }
+
+    /// <summary>Starts at a level; network picks the ads' first network, and ads: false switches every network's ads off.</summary>
+    void Start(int level, int crystals = 0, string network = "ADMOB", int seed = 7, bool ads = true)
     {
         PlayerPrefs.SetInt("levelNumber", level);
         PlayerPrefs.SetInt("CrystalAmount", crystals);
         PlayerPrefs.SetString("MainAd", network);
+        if (!ads)
+            AdsConfig.AdMob = AdsConfig.Facebook = new AdIds(new Id("", ""), new Id("", ""), new Id("", ""), new Id("", ""), true, true, true, false);
         UnityEngine.Random.InitState(seed);
         Launch();
     }
@@ -75,6 +88,7 @@ public class GameTests : EngineTest, IDisposable
     [Fact]
     public void StartLoadsTheGameBehindTheLoadingScreen()
     {
+        UnityEngine.Random.InitState(7);
         GameScenes.Register();
         new HostCommands(TextWriter.Null).Start();
         Assert.Equal(new[] { "AppPreLoading" }, EngineHost.LoadedScenes);
@@ -123,7 +137,7 @@ public class GameTests : EngineTest, IDisposable
     [Fact]
     public void JumpsScoreAndAMissEndsTheRun()
     {
-        Start(1, crystals: 5, network: "UNITY");
+        Start(1, crystals: 5, ads: false);
         Play();
         var camera = Camera.main.transform;
         var cameraStart = camera.position;
@@ -199,6 +213,16 @@ public class GameTests : EngineTest, IDisposable
         Assert.Equal(GameController.GameStatement.Play, Game.GameState);
         Do("wait 2");
         Assert.Equal(GameController.GameStatement.GameOver, Game.GameState);
+
+        // The video plays past the death timer, then is closed before its reward.
+        Do("click RestartButton", "wait 1");
+        MissIntoTheOffer();
+        UIController.Instance.ResetHeroForVideo();
+        EngineHost.Objects.Single(o => o.name == "GoogleMobileAds").GetComponent<MonoBehaviour>().StopAllCoroutines();
+        Do("wait 7");
+        var closed = (EventHandler<EventArgs>)typeof(RewardBasedVideoAd).GetField("OnAdClosed", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RewardBasedVideoAd.Instance);
+        closed(null, EventArgs.Empty);
+        Assert.Equal(GameController.GameStatement.GameOver, Game.GameState);
     }
 
     [Fact]
@@ -221,7 +245,7 @@ public class GameTests : EngineTest, IDisposable
         Assert.False(key.activeSelf);
 
         EngineHost.Reset();
-        Start(2, network: "UNITY");
+        Start(2, ads: false);
         Play();
         Jump();
         for (int i = 0; i < 600 && Game.GameState == GameController.GameStatement.Play; i++)
@@ -252,9 +276,15 @@ public class GameTests : EngineTest, IDisposable
 
         GameController.InterActionCount = 2;
         Do("wait 0.5");
+        // Without the level's key the chest won waits on its timer, and the video ends that timer.
+        EngineHost.Objects.Single(o => o.name == "Key(Clone)").SetActive(false);
         WinLevel();
         Assert.Equal(1, PlayerPrefs.GetInt("ChestCount"));
-        Do("wait 2");
+        Assert.StartsWith("02:59", Find<Text>("ChestTimer").text);
+        ChestController.Instance.ResetChestByRewardVieo();
+        Do("wait 1.05");
+        Assert.Equal("", Find<Text>("ChestTimer").text);
+        Do("wait 1");
         Assert.Contains(logs, l => l.Contains("INTER : IMPRESSION"));
         Assert.Equal(1, PlayerPrefs.GetInt("RateUsCount"));
         Assert.Equal(2, PlayerPrefs.GetInt("levelNumber"));
@@ -274,14 +304,22 @@ public class GameTests : EngineTest, IDisposable
         return stood;
     }
 
+    static bool Sharp(int angle) => angle < 40 || angle > 120;
+
     /// <summary>
-    /// Seed 1 makes level 5 with an up-down set; seed 24 makes level 1 with the hero on the branch's
-    /// last platform, whose way on is the rejoining platform it has already stood on.
+    /// Seed 1 makes level 5 with an up-down set that follows a sharp turn after a gentle one; seed 24
+    /// makes level 1 with the hero on the branch's last platform, whose way on is the rejoining
+    /// platform it has already stood on; seed 20 makes level 3 with the hero back on the first
+    /// branch's rejoining platform before the second branch.
     /// </summary>
     [Fact]
     public void AimAndTapWinAnUpDownSetAndABranchThatRejoinsBehind()
     {
         Start(5, seed: 1);
+        var map = MapController.Instance;
+        int set = map.platformsList.FindIndex(p => p.gameObject.tag == "StartUpDownPlatform");
+        Assert.True(Sharp(map.anglesList[set]) && Sharp(map.anglesList[set - 1]) && !Sharp(map.anglesList[set - 2]));
+        Assert.NotEqual(1f, map.distancesList[set]);
         Play();
         Assert.Contains(AimAndTapThrough(), p => p.GetComponent<PlatformController>().isVertical);
 
@@ -290,6 +328,35 @@ public class GameTests : EngineTest, IDisposable
         Play();
         var rejoin = MapController.Instance.connecntedPlatforms[0];
         Assert.Equal(2, AimAndTapThrough().Count(p => p == rejoin));
+
+        EngineHost.Reset();
+        Start(3, seed: 20);
+        Play();
+        var rejoins = MapController.Instance.connecntedPlatforms;
+        Assert.Equal(3, AimAndTapThrough().Count(p => rejoins.Contains(p)));
+    }
+
+    [Fact]
+    public void ATapAtAnUpDownPlatformOutOfStepMissesAndLeavesTheHeroWhereItStood()
+    {
+        Start(5, seed: 1);
+        Play();
+        while (Hero.parent.gameObject.tag != "StartUpDownPlatform")
+            Jump();
+        Collider[] found;
+        do
+        {
+            EngineHost.Step(HostCommands.Frame);
+            found = Physics.OverlapSphere(Hero.position, BalanceController.Instance.jumpsRange, GameScenes.PlatformMask);
+        }
+        while (found.Length == 0 || !found[0].GetComponent<PlatformController>().isVertical || Mathf.Abs(found[0].transform.position.y - Hero.parent.position.y) <= 0.5f);
+        var stood = Hero.parent;
+        int score = Game.Score;
+        Do("tap");
+        Assert.Equal(score, Game.Score);
+        Assert.Same(stood, Game.characterController._currPlatformController.transform);
+        Assert.Same(stood, CameraController.Instance.target);
+        Assert.True(Game.inSecondChance);
     }
 
     [Fact]
@@ -307,7 +374,10 @@ public class GameTests : EngineTest, IDisposable
     [Fact]
     public void RestartPlaysAtOnceAndMenuReloadsToTheMenu()
     {
-        Start(1, network: "UNITY");
+        PlayerPrefs.SetString("lastOpenedDate", DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture));
+        PlayerPrefs.SetInt("DaysLoginInARow", 2);
+        Start(1, ads: false);
+        Assert.Equal(3, UserData.daysIndex);
         Play();
         Jump();
         Miss();
@@ -317,6 +387,7 @@ public class GameTests : EngineTest, IDisposable
         Assert.True(first == null);
         Assert.Equal(GameController.GameStatement.Play, Game.GameState);
         Assert.Equal(0, Game.Score);
+        Assert.Equal(3, UserData.daysIndex);
 
         Jump();
         Miss();
@@ -356,6 +427,14 @@ public class GameTests : EngineTest, IDisposable
             Assert.Equal(PlayerPrefs.GetInt("CrystalAmount"), Game.crystalAmount);
         }
         Assert.False(Shown("ChestIcon"));
+
+        // A finished chest opened with another to come starts that one's timer.
+        PlayerPrefs.SetInt("ChestCount", 2);
+        PlayerPrefs.SetInt("ChestState", 2);
+        ChestController.Instance.HasChest();
+        Do("click ChestButton");
+        Assert.Equal(1, PlayerPrefs.GetInt("ChestCount"));
+        Assert.StartsWith("02:59", Find<Text>("ChestTimer").text);
     }
 
     [Fact]

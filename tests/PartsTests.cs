@@ -194,13 +194,20 @@ public class PartsTests : EngineTest, IDisposable
         animator.Animations = new List<SpriteAnimation>
         {
             new SpriteAnimation { Frames = Frames("a1", "a2"), FPS = 10 },
-            new SpriteAnimation { Frames = Frames("b1", "b2"), FPS = 10, Loop = true }
+            new SpriteAnimation { Frames = Frames("b1", "b2"), FPS = 10 },
+            new SpriteAnimation { Frames = Frames("c1", "c2"), FPS = 10, Loop = true }
         };
+        animator.PlayOnAwake = true;
         animator.gameObject.SetActive(true);
-        var shown = Watch(1f, () => image.sprite?.name);
-        Assert.Equal(new[] { "a1", "a2", "b1", "b2", "b1", "b2" }, shown.Take(6));
+        var shown = Watch(1.2f, () => image.sprite?.name);
+        Assert.Equal(new[] { "a1", "a2", "b1", "b2", "c1", "c2", "c1", "c2" }, shown.Take(8));
         animator.StopAnimating();
         Assert.Empty(Watch(1f, () => image.sprite?.name));
+
+        // A stop with nothing playing holds no later play.
+        animator.StopAnimating();
+        animator.Play();
+        Assert.Equal(new[] { "a1", "a2" }, Watch(1f, () => image.sprite?.name));
     }
 
     /// <summary>Moves an item and follows it until it is gone; returns where it was last seen.</summary>
@@ -248,6 +255,22 @@ public class PartsTests : EngineTest, IDisposable
 
         Assert.True(Vector3.Distance(counter.transform.position, Fly(counter.Move, camera)) <= 0.3f);
         Assert.True(Vector3.Distance(target.position, Fly(item => pickUp.Move(item, target), camera)) <= 0.3f);
+
+        // Two items in flight at once each reach their own target.
+        var targets = new[] { target, new GameObject("Other").transform };
+        targets[1].position = new Vector3(-2, -2, 1);
+        var items = targets.Select(t => new GameObject("Item").transform).ToArray();
+        var last = new Vector3[2];
+        for (int i = 0; i < 2; i++)
+            pickUp.Move(items[i], targets[i]);
+        for (int f = 0; f < 300 && (items[0] || items[1]); f++)
+        {
+            for (int i = 0; i < 2; i++)
+                if (items[i]) last[i] = items[i].position;
+            EngineHost.Step(1f / 60);
+        }
+        for (int i = 0; i < 2; i++)
+            Assert.True(Vector3.Distance(targets[i].position, last[i]) <= 0.3f);
         DisableMidway(counter.Move, counter.gameObject);
         DisableMidway(item => pickUp.Move(item, target), pickUp.gameObject);
     }
@@ -259,7 +282,7 @@ public class PartsTests : EngineTest, IDisposable
         Run(0.1f);
         Assert.InRange(Time.timeScale, 0.55f, 0.95f);
         Run(2f);
-        Assert.Equal(0.5f, Time.timeScale, 3);
+        Assert.Equal(0.5f, Time.timeScale);
 
         bool fired = false;
         TimersHelper.Instance.DelayedCall(1f, () => fired = true);
@@ -273,7 +296,7 @@ public class PartsTests : EngineTest, IDisposable
         Assert.Equal(1f, Time.timeScale);
     }
 
-    /// <summary>A live BalanceController over a level list of the given entries, with a generated entry after them.</summary>
+    /// <summary>A live BalanceController over a level list of the given entries and one more.</summary>
     static BalanceController Balance(params LevelData[] levels)
     {
         var balance = Make<BalanceController>();
@@ -300,15 +323,10 @@ public class PartsTests : EngineTest, IDisposable
         Assert.Equal(7, data.GetLevelNumber());
     }
 
-    [Fact]
-    public void MapCommandsGenerateATouchingChainOfPlatforms()
+    /// <summary>A MapController over one level, with placeholder prefabs.</summary>
+    static MapController Map(LevelData level)
     {
-        UnityEngine.Random.InitState(7);
-        Balance(new LevelData
-        {
-            gameLength = 5, branchIndexes = new[] { 0 }, letSpawnChest = false, extraMeshProbability = 0, extraSpeedProbability = 100,
-            crystalSpawnProbability = 100, spikeSpawnProbability = 100, NPCSpawnProbability = 100, upDownPlatformlSpawnProbability = 100
-        });
+        Balance(level);
         var platform = new GameObject("Platform", typeof(CapsuleCollider), typeof(MeshRenderer), typeof(MeshFilter));
         Set(platform.AddComponent<PlatformController>(), "materialSets", new[] { new Material() });
         var map = Make<MapController>();
@@ -316,7 +334,21 @@ public class PartsTests : EngineTest, IDisposable
         Set(map, "decorBlockPref", new GameObject("Decor", typeof(MeshRenderer)).transform);
         Set(map, "decorMaterial", new List<Material> { new Material() });
         Set(map, "bestPrefab", new GameObject("Best").transform);
-        map.callingBranch = new[] { 0 };
+        Set(map, "spikePref", new GameObject("Spike").transform);
+        map.callingBranch = level.branchIndexes;
+        map.connecntedIndex.AddRange(level.branchIndexes.Select(_ => 0));
+        return map;
+    }
+
+    [Fact]
+    public void MapCommandsGenerateATouchingChainOfPlatforms()
+    {
+        UnityEngine.Random.InitState(7);
+        var map = Map(new LevelData
+        {
+            gameLength = 5, branchIndexes = new[] { 0 }, letSpawnChest = false, extraMeshProbability = 0, extraSpeedProbability = 100,
+            crystalSpawnProbability = 100, spikeSpawnProbability = 100, NPCSpawnProbability = 100, upDownPlatformlSpawnProbability = 100
+        });
 
         for (int i = 0; i < 6; i++)
             map.GenerateField();
@@ -334,5 +366,35 @@ public class PartsTests : EngineTest, IDisposable
             float gap = Vector3.Distance(new Vector3(a.x, 0, a.z), new Vector3(b.x, 0, b.z));
             Assert.Equal((platforms[i - 1].localScale.x + platforms[i].localScale.x) / 2, gap, 3);
         }
+    }
+
+    /// <summary>
+    /// A branch's spike is made with its second platform and sits on its first, 45 degrees off the
+    /// way to the second; seed 1 opens both branches of this level with one.
+    /// </summary>
+    [Fact]
+    public void EachBranchsSpikeSitsOffTheWayOnOfThatBranch()
+    {
+        UnityEngine.Random.InitState(1);
+        var map = Map(new LevelData
+        {
+            gameLength = 30, branchIndexes = new[] { 4, 14 }, extrmumIndex = 3, letSpawnChest = false, hasLevelKey = false, extraMeshProbability = 0,
+            extraSpeedProbability = 100, crystalSpawnProbability = 100, spikeSpawnProbability = 0, NPCSpawnProbability = 100, upDownPlatformlSpawnProbability = 100
+        });
+        for (int i = 0; i < 30; i++)
+            map.GenerateField();
+
+        var objects = EngineHost.Objects.ToList();
+        var angles = new List<float>();
+        for (int j = 1; j < objects.Count - 1; j++)
+            if (objects[j].name == "Platform_right_1" && objects[j + 1].name == "Spike(Clone)")
+            {
+                var first = objects.Take(j).Last(o => o.name == "Platform_right_0").transform.position;
+                Vector3 toSpike = objects[j + 1].transform.position - first, toNext = objects[j].transform.position - first;
+                toSpike.y = toNext.y = 0;
+                angles.Add((float)Math.Acos(Vector3.Dot(toSpike.normalized, toNext.normalized)) * Mathf.Rad2Deg);
+            }
+        Assert.Equal(2, angles.Count);
+        Assert.All(angles, a => Assert.Equal(45f, a, 1));
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RulesTests : EngineTest
@@ -21,7 +23,7 @@ public class RulesTests : EngineTest
         data.levelDataList = new[]
         {
             new LevelData { gameLength = 12, branchIndexes = new[] { 4 }, jumpsRange = 0.3f, hasLevelKey = false },
-            new LevelData { gameLength = 40, branchIndexes = new int[0] }
+            new LevelData { gameLength = 40, branchIndexes = new int[0], randomSet = true }
         };
         var balance = Make<BalanceController>();
         balance._dataController = data;
@@ -38,7 +40,16 @@ public class RulesTests : EngineTest
         Assert.Equal(0.3f, listed.jumpsRange);
         Assert.False(listed.hasLevelKey);
 
-        foreach (var level in new[] { 1, 3, 4 })
+        for (int seed = 0; seed < 10; seed++)
+        {
+            EngineHost.Reset();
+            UnityEngine.Random.InitState(seed);
+            var last = BalanceAtLevel(1);
+            Assert.Equal(40, last.gameLength);
+            Assert.InRange(last.levelColor, 0, 3);
+        }
+
+        foreach (var level in new[] { 2, 3, 4 })
         {
             EngineHost.Reset();
             var generated = BalanceAtLevel(level);
@@ -82,13 +93,38 @@ public class RulesTests : EngineTest
     public void StreakCountsYesterdayOnly()
     {
         Assert.True(StreakFrom(DateTime.Now.AddDays(-1)));
+        Assert.Equal(DateTime.Today, Convert.ToDateTime(PlayerPrefs.GetString("lastOpenedDate"), CultureInfo.InvariantCulture).Date);
         Assert.False(StreakFrom(DateTime.Now));
         Assert.False(StreakFrom(DateTime.Now.AddDays(-3)));
+        Assert.False(StreakFrom(DateTime.Now.AddDays(-1).AddMonths(-1)));
+        Assert.False(StreakFrom(DateTime.Now.AddDays(-1).AddYears(-1)));
 
         UserData.daysIndex = 0;
         PlayerPrefs.SetString("lastOpenedDate", DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture));
         Assert.True(UserData.CheckLogic7DaysInARow());
         Assert.Equal(1, PlayerPrefs.GetInt("DaysLoginInARow"));
+    }
+
+    /// <summary>Other scripts' Awakes may read a controller before its own Awake runs.</summary>
+    [Fact]
+    public void ControllersReadBeforeTheirAwakeStay()
+    {
+        Component[] read = null;
+        EngineHost.RegisterScene(1, "Game", () =>
+        {
+            var data = new GameObject("DataController").AddComponent<DataController>();
+            data.levelDataList = new[] { new LevelData { branchIndexes = new[] { 0 } } };
+            new GameObject("BalanceController").AddComponent<BalanceController>()._dataController = data;
+            new GameObject("MapController").AddComponent<MapController>();
+            new GameObject("DataManager").AddComponent<DataManager>();
+            new GameObject("GameController").AddComponent<GameController>();
+            new GameObject("WalletManager").AddComponent<WalletManager>();
+            read = new Component[] { GameController.Instance, WalletManager.Instance, BalanceController.Instance, MapController.Instance };
+        });
+        SceneManager.LoadScene(1);
+        EngineHost.Step(1f / 60);
+        Assert.All(read.Append(DataManager.Instance), c => Assert.True(c));
+        Assert.Equal("DataManager", DataManager.Instance.name);
     }
 
     [Fact]

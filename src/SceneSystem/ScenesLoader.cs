@@ -52,8 +52,8 @@ namespace SceneSystem
                                 onLoadedCallback?.Invoke();
                                 loadingScreen.Hide(()=> SimpleSceneManager.Unload(loadingScreen.Scene.ToString())); 
                             });
+                            loadingScreen.AddProgress(SimpleSceneManager.GetLoadingAsyncOperation(scene));
                         });
-                        loadingScreen.AddProgress(SimpleSceneManager.GetLoadingAsyncOperation(scene));
                     });
                 });
             }
