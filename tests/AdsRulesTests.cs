@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using AdsSystem;
 using GlobalAdsService;
 using SceneSystem;
@@ -46,6 +47,8 @@ public class AdsRulesTests : EngineTest
 
         PlayerPrefs.SetString("MainAd", AD_SOURCE.FB.ToString());
         Assert.Equal(new[] { Ads.Facebook, Ads.AdMob }, Request(AdsRequestType.RANDOM).Sequences[0]);
+        PlayerPrefs.SetString("MainAd", AD_SOURCE.UNITY.ToString());
+        Assert.Equal(new[] { Ads.Facebook }, Request(AdsRequestType.RANDOM).Sequences[0]);
     }
 
     [Fact]
@@ -62,6 +65,11 @@ public class AdsRulesTests : EngineTest
         Assert.True(loaded);
         Assert.Same(Ads.Facebook, requester.CurrentController);
         Assert.True(Ads.Facebook.Interstitial.IsLoaded);
+
+        var banner = new DefauldBannerRequester();
+        banner.SetSequences(new IAdController[] { Ads.Facebook });
+        banner.UpdateBanner(AD_SOURCE.FB);
+        Assert.True(Ads.Facebook.Banner.IsLoaded);
     }
 
     [Fact]
@@ -92,6 +100,14 @@ public class AdsRulesTests : EngineTest
             Run(0.5f);
         }
         Assert.Equal(2, rewards);
+
+        // The SDK reports an error while the ad shows: the show ends as closed.
+        bool closed = false;
+        GlobalAds.ShowRewardAd(null, null, () => closed = true);
+        var ad = (AudienceNetwork.RewardedVideoAd)typeof(FacebookRewarded)
+            .GetField("rewardedVideoAd", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(FacebookRewarded.Instance);
+        ad.RewardedVideoAdDidFailWithError("show failed");
+        Assert.True(closed);
     }
 
     /// <summary>A loading screen that notes each call and answers at once.</summary>

@@ -3,7 +3,7 @@ using System;
 namespace AdsSystem {
 	[Flags]
 	public enum AdsProvider {
-		ADMOB, // Google ads
-		ADINCUBE,
+		ADMOB = 1, // Google ads
+		ADINCUBE = 2,
 	}
 }

@@ -43,7 +43,7 @@ namespace AdsSystem
         {
             if (_adControllers == null || provider == AD_SOURCE.NONE) return;
 
-            if (_currentController.Source == provider)
+            if (_currentController != null && _currentController.Source == provider)
             {
                 foreach (var adController in _adControllers)
                 {

@@ -69,6 +69,10 @@ namespace AdsSystem
                     IsShown = false;
                     _id = id;
                     AdsLogger.LogEvent(AD_SOURCE.FB, AD_TYPE.BANNER, AD_EVENT.REQUEST, _id);
+                    if (adView != null)
+                    {
+                        adView.Dispose();
+                    }
                     // The size argument is not used here; the view is always made at the 50 high
                     // banner size.
                     adView = new AdView(id, AdSize.BANNER_HEIGHT_50);

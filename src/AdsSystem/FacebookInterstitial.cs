@@ -68,8 +68,11 @@ namespace AdsSystem
                     IsShowing = false;
                     _id = id;
                     AdsLogger.LogEvent(AD_SOURCE.FB, AD_TYPE.INTER, AD_EVENT.REQUEST, _id);
-                    // The previous ad object is replaced without Dispose here; it was already
-                    // disposed in its close handler if it was shown.
+                    // The previous ad object, failed or spent, is disposed before it is replaced.
+                    if (interstitialAd != null)
+                    {
+                        interstitialAd.Dispose();
+                    }
                     interstitialAd = new InterstitialAd(id);
                     interstitialAd.Register(this.gameObject);
                     interstitialAd.InterstitialAdDidLoad = () =>
@@ -84,7 +87,7 @@ namespace AdsSystem
                         }
                     };
                     // A failure while showing is logged apart from a load failure, yet both send
-                    // false to the loaded callback.
+                    // false to the loaded callback; one while showing then ends the show as closed.
                     interstitialAd.InterstitialAdDidFailWithError = (string error) =>
                     {
                         IsLoaded = false;
@@ -101,6 +104,15 @@ namespace AdsSystem
                         if (OnLoaded != null)
                         {
                             OnLoaded(false);
+                        }
+
+                        if (IsShowing)
+                        {
+                            IsShowing = false;
+                            if (OnClosed != null)
+                            {
+                                OnClosed();
+                            }
                         }
                     };
                     interstitialAd.InterstitialAdWillLogImpression = () =>

@@ -70,6 +70,10 @@ namespace AdsSystem
                     IsShowing = false;
                     _id = id;
                     AdsLogger.LogEvent(AD_SOURCE.FB, AD_TYPE.REWARDED, AD_EVENT.REQUEST, _id);
+                    if (rewardedVideoAd != null)
+                    {
+                        rewardedVideoAd.Dispose();
+                    }
                     rewardedVideoAd = new RewardedVideoAd(id);
 
                     RewardData rewardData = new RewardData();
@@ -77,8 +81,9 @@ namespace AdsSystem
                     rewardData.UserId = "USER_ID";
                     rewardData.Currency = "REWARD_ID";
 
-                    // Create ad with server side verification
+                    // Create ad with server side verification; never loaded, so released at once
                     var serverRewardedVideo = new RewardedVideoAd(id, rewardData);
+                    serverRewardedVideo.Dispose();
                     rewardedVideoAd.Register(this.gameObject);
                     rewardedVideoAd.RewardedVideoAdDidLoad = () =>
                     {
@@ -91,11 +96,12 @@ namespace AdsSystem
                             OnLoaded(true);
                         }
                     };
-                    // IsLoaded is not cleared on failure, so a load that had already succeeded
-                    // still counts as loaded.
+                    // A failure clears IsLoaded; one while showing then ends the show as closed,
+                    // not watched, so the next Show can serve a fresh ad.
                     rewardedVideoAd.RewardedVideoAdDidFailWithError = (string error) =>
                     {
                         InRequesting = false;
+                        IsLoaded = false;
                         if (!IsShowing)
                         {
                             AdsLogger.LogEvent(AD_SOURCE.FB, AD_TYPE.REWARDED, AD_EVENT.FAILED, error, _id);
@@ -108,6 +114,16 @@ namespace AdsSystem
                         if (OnLoaded != null)
                         {                            
                             OnLoaded(false);
+                        }
+
+                        if (IsShowing)
+                        {
+                            IsShowing = false;
+                            _isWhatched = false;
+                            if (OnClosed != null)
+                            {
+                                OnClosed();
+                            }
                         }
                     };
                     // An impression already counts as watched, so closing early after an

@@ -96,9 +96,8 @@ namespace AdsSystem
                 return;
             }
 
-            // Types that include UNITY return without calling SetSequences, so the requesters keep
-            // whatever sequence they had, or none. UNITY_FACEBOOK, which RANDOM can produce,
-            // matches no branch here.
+            // Ads holds no Unity controller, so a type that includes UNITY gets its other network
+            // alone, and UNITY alone sets no sequence: the requesters keep whatever they had, or none.
             if (requestType == AdsRequestType.UNITY)
             {
                 return;
@@ -114,6 +113,9 @@ namespace AdsSystem
 
             if (requestType == AdsRequestType.ADMOB_UNITY)
             {
+                _bannerRequester.SetSequences(new IAdController[] {Ads.AdMob});
+                _interstitialRequester.SetSequences(new IAdController[] {Ads.AdMob});
+                _rewardRequester.SetSequences(new IAdController[] {Ads.AdMob});
                 return;
             }
 
@@ -125,13 +127,19 @@ namespace AdsSystem
                 return;
             }
 
-            if (requestType == AdsRequestType.FACEBOOK_UNITY)
+            if (requestType == AdsRequestType.FACEBOOK_UNITY || requestType == AdsRequestType.UNITY_FACEBOOK)
             {
+                _bannerRequester.SetSequences(new IAdController[] {Ads.Facebook});
+                _interstitialRequester.SetSequences(new IAdController[] {Ads.Facebook});
+                _rewardRequester.SetSequences(new IAdController[] {Ads.Facebook});
                 return;
             }
 
             if (requestType == AdsRequestType.UNITY_ADMOB)
             {
+                _bannerRequester.SetSequences(new IAdController[] {Ads.AdMob});
+                _interstitialRequester.SetSequences(new IAdController[] {Ads.AdMob});
+                _rewardRequester.SetSequences(new IAdController[] {Ads.AdMob});
                 return;
             }
         }
