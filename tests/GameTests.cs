@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using AdsSystem;
@@ -344,12 +344,13 @@ public class GameTests : EngineTest, IDisposable
         while (Hero.parent.gameObject.tag != "StartUpDownPlatform")
             Jump();
         Collider[] found;
+        int frames = 0;
         do
         {
             EngineHost.Step(HostCommands.Frame);
             found = Physics.OverlapSphere(Hero.position, BalanceController.Instance.jumpsRange, GameScenes.PlatformMask);
         }
-        while (found.Length == 0 || !found[0].GetComponent<PlatformController>().isVertical || Mathf.Abs(found[0].transform.position.y - Hero.parent.position.y) <= 0.5f);
+        while (frames++ < 600 && (found.Length == 0 || !found[0].GetComponent<PlatformController>().isVertical || Mathf.Abs(found[0].transform.position.y - Hero.parent.position.y) <= 0.5f));
         var stood = Hero.parent;
         int score = Game.Score;
         Do("tap");

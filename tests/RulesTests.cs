@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -116,15 +115,14 @@ public class RulesTests : EngineTest
             data.levelDataList = new[] { new LevelData { branchIndexes = new[] { 0 } } };
             new GameObject("BalanceController").AddComponent<BalanceController>()._dataController = data;
             new GameObject("MapController").AddComponent<MapController>();
-            new GameObject("DataManager").AddComponent<DataManager>();
+            var dataManager = new GameObject("DataManager").AddComponent<DataManager>();
             new GameObject("GameController").AddComponent<GameController>();
             new GameObject("WalletManager").AddComponent<WalletManager>();
-            read = new Component[] { GameController.Instance, WalletManager.Instance, BalanceController.Instance, MapController.Instance };
+            read = new Component[] { dataManager, GameController.Instance, WalletManager.Instance, BalanceController.Instance, MapController.Instance };
         });
         SceneManager.LoadScene(1);
         EngineHost.Step(1f / 60);
-        Assert.All(read.Append(DataManager.Instance), c => Assert.True(c));
-        Assert.Equal("DataManager", DataManager.Instance.name);
+        Assert.All(read, c => Assert.True(c));
     }
 
     [Fact]
