@@ -26,8 +26,8 @@ public class GameController : MonoBehaviour {
             if (instance == null) // If there is no instance already
             {
                 // Check if there is a GameController attached to any gameObject in scene
-                GameController converted_instance = FindObjectOfType<GameController>();
-                if (converted_instance == null) {
+                GameController temp = FindObjectOfType<GameController>();
+                if (temp == null) {
                     // Create a new gameObject and attach the GameController to it
 
                     //Reference the instance
@@ -35,7 +35,7 @@ public class GameController : MonoBehaviour {
                         GetComponent<GameController>();
                 }
                 else {
-                    instance = converted_instance;
+                    instance = temp;
                 }
             }
 
@@ -137,7 +137,7 @@ public class GameController : MonoBehaviour {
         playsInSession = UserData.playsOnCurrentSession;
 
         // The count goes first: each check stores today's date for the next launch.
-        UserData.CheckLogic7DaysInARow();
+        UserData.CheckLogin7DaysInARow();
         UserData.CheckLogin2DaysInARow();
         UserData.daysIndex = PlayerPrefs.GetInt("DaysLoginInARow");
 

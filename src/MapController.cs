@@ -116,15 +116,15 @@ public class MapController : MonoBehaviour
         {
             if (instance == null)
             {
-                var controllers = FindObjectOfType<MapController>();
-                if (controllers == null)
+                var temp = FindObjectOfType<MapController>();
+                if (temp == null)
                 {
                     instance = new GameObject(typeof(MapController).ToString(), typeof(MapController))
                         .GetComponent<MapController>();
                 }
                 else
                 {
-                    instance = controllers;
+                    instance = temp;
                 }
             }
 

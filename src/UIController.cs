@@ -241,7 +241,7 @@ public class UIController : MonoBehaviour
         _canShowCross = true;
         // Anchored to the middle of the right edge and shifted 110 units left and 50 up, with a
         // 170x200 box.
-        GlobalAds.SetVideoInСutCrossPromoPosition(new Vector2(-110, 50),
+        GlobalAds.SetVideoInCutCrossPromoPosition(new Vector2(-110, 50),
             new Vector2(170, 200), new Vector2(1, 0.5f), new Vector2(1, 0.5f));
         GlobalAds.ShowVideoInCutCrossPromo();
     }
@@ -249,7 +249,7 @@ public class UIController : MonoBehaviour
     private void ShowCenterVideoInCut()
     {
         _canShowCross = true;
-        GlobalAds.SetVideoInСutCrossPromoPosition(new Vector2(0, 25),
+        GlobalAds.SetVideoInCutCrossPromoPosition(new Vector2(0, 25),
             new Vector2(170, 200), new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f));
         GlobalAds.ShowVideoInCutCrossPromo();
     }

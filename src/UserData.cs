@@ -72,7 +72,7 @@ public static class UserData
     /// Same checks as CheckLogin2DaysInARow. A match adds one to the saved count. A second call on
     /// the same day keeps it; every other outcome saves 0.
     /// </summary>
-    public static bool CheckLogic7DaysInARow()
+    public static bool CheckLogin7DaysInARow()
     {
         DateTime previousDate;
         DateTime dateTimeNow;

@@ -15,16 +15,16 @@ public class WalletManager : MonoBehaviour
         {
             if (instance == null)
             {
-                var test = FindObjectOfType<WalletManager>();
+                var temp = FindObjectOfType<WalletManager>();
 
-                if (test == null)
+                if (temp == null)
                 {
                     instance = new GameObject(typeof(WalletManager).ToString(),
                         typeof(WalletManager)).GetComponent<WalletManager>();
                 }
                 else
                 {
-                    instance = test;
+                    instance = temp;
                 }
             }
 

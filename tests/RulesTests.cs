@@ -100,7 +100,7 @@ public class RulesTests : EngineTest
 
         UserData.daysIndex = 0;
         PlayerPrefs.SetString("lastOpenedDate", DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture));
-        Assert.True(UserData.CheckLogic7DaysInARow());
+        Assert.True(UserData.CheckLogin7DaysInARow());
         Assert.Equal(1, PlayerPrefs.GetInt("DaysLoginInARow"));
     }
 

@@ -37,14 +37,14 @@ namespace AdsSystem
                     }
                 }
 
-                var rande = PlayerPrefs.GetString(RANDOM_PROVIDER_KEY);
+                var provider = PlayerPrefs.GetString(RANDOM_PROVIDER_KEY);
 
-                if (rande.Equals(AD_SOURCE.ADMOB.ToString()))
+                if (provider.Equals(AD_SOURCE.ADMOB.ToString()))
                 {
                     return AD_SOURCE.ADMOB;
                 }
 
-                if (rande.Equals(AD_SOURCE.FB.ToString()))
+                if (provider.Equals(AD_SOURCE.FB.ToString()))
                 {
                     return AD_SOURCE.FB;
                 }

@@ -182,7 +182,7 @@ namespace GlobalAdsService
             _crossPromoShow.CloseVideoInCut();
         }
 
-        public virtual void SetVideoInСutCrossPromoPosition(
+        public virtual void SetVideoInCutCrossPromoPosition(
             Vector2 position,
             Vector2 size,
             Vector2 anchorMin,

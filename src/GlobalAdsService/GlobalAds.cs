@@ -168,14 +168,14 @@ namespace GlobalAdsService
         /// In DefauldGlobalAdController these values go to CrossPromo unchanged, with no conversion
         /// between spaces.
         /// </summary>
-        public static void SetVideoInСutCrossPromoPosition(
+        public static void SetVideoInCutCrossPromoPosition(
             Vector2 position,
             Vector2 size,
             Vector2 anchorMin,
             Vector2 anchorMax
         )
         {
-            _globalAdController.SetVideoInСutCrossPromoPosition(position, size, anchorMin, anchorMax);
+            _globalAdController.SetVideoInCutCrossPromoPosition(position, size, anchorMin, anchorMax);
         }
     }
 }

@@ -36,6 +36,6 @@ namespace GlobalAdsService
         void ShowVideoInCutCrossPromo(Action onShow, Action onClose);
         void CloseInterstitialCrossPromo();
         void CloseVideoInCutCrossPromo();
-        void SetVideoInСutCrossPromoPosition(Vector2 position, Vector2 size, Vector2 anchorMin, Vector2 anchorMax);
+        void SetVideoInCutCrossPromoPosition(Vector2 position, Vector2 size, Vector2 anchorMin, Vector2 anchorMax);
     }
 }
