@@ -147,7 +147,7 @@ public class BalanceController : MonoBehaviour
             // Radii above sizeOfSlopingPlatform drop the configured angle range and take one of
             // two fixed bands, 35..69 or 110..134, since the integer Range excludes its upper
             // bound.
-            if (UnityEngine.Random.Range(0, 2) == 0b1)
+            if (UnityEngine.Random.Range(0, 2) == 1)
             {
                 angle = UnityEngine.Random.Range(35, 70);
             }
@@ -163,7 +163,7 @@ public class BalanceController : MonoBehaviour
 
     public int GetExp(int score, int crystals) => (score + (crystals * 10)) * 1;
 
-    public int GetPlatformDirection() => UnityEngine.Random.Range(0, 2) > 0b0 ? -1 : 1;
+    public int GetPlatformDirection() => UnityEngine.Random.Range(0, 2) > 0 ? -1 : 1;
 
     public int GetPlatformSpeed(int currIndex, out bool isExtra)
     {
@@ -192,7 +192,7 @@ public class BalanceController : MonoBehaviour
 
     public int GetCrystalAngle() => UnityEngine.Random.Range(minCrystalAngle, maxCrystalAngle);
 
-    public int GetNPCAngle() => UnityEngine.Random.Range(0, 2) == 0b1 ? UnityEngine.Random.Range(minNPCSpawnAngleLeftSide, maxNPCSpawnAngleLeftSide) : UnityEngine.Random.Range(minNPCSpawnAngleRightSide, maxNPCSpawnAngleRightSide);
+    public int GetNPCAngle() => UnityEngine.Random.Range(0, 2) == 1 ? UnityEngine.Random.Range(minNPCSpawnAngleLeftSide, maxNPCSpawnAngleLeftSide) : UnityEngine.Random.Range(minNPCSpawnAngleRightSide, maxNPCSpawnAngleRightSide);
 
     public int GetScore(bool isCombo) => isCombo ? 2 : 1;
 
@@ -281,7 +281,7 @@ public class BalanceController : MonoBehaviour
             {
                 // Random colour for data levels takes 0..3, as ResetColors and the generated
                 // branch do.
-                levelColor = UnityEngine.Random.Range(0, 0b100);
+                levelColor = UnityEngine.Random.Range(0, 4);
             }
 
             letSpawnChest = _levelData.letSpawnChest;
@@ -320,7 +320,7 @@ public class BalanceController : MonoBehaviour
             for (int i = 0; i < branchIndexes.Length; i++) { branchIndexes[i] = UnityEngine.Random.Range(5, 15); }
             extrmumIndex = 3;
             randomSet = true;
-            levelColor = UnityEngine.Random.Range(0, 0b100);
+            levelColor = UnityEngine.Random.Range(0, 4);
             letSpawnChest = true;
             // Every third level number gets a key, level 0 included.
             if (DataManager.Instance.GetLevelNumber() % 3 == 0) { hasLevelKey = true; } else { hasLevelKey = false; }

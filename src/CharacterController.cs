@@ -156,7 +156,7 @@ public class CharacterController : MonoBehaviour
 
         float dist = 0f;
 
-        Collider[] jumpColliders = Physics.OverlapSphere(transform.position, BalanceController.Instance.jumpsRange, (int)layerMask);
+        Collider[] jumpColliders = Physics.OverlapSphere(transform.position, BalanceController.Instance.jumpsRange, layerMask);
 
         Vector3 point = new Vector3(0, 0, 0);
 

@@ -121,16 +121,16 @@ public class ChestController : MonoBehaviour
                 TimeSpan span = TimerOn.Subtract(DateTime.Now);
                 if(span.TotalSeconds > 10)
                 {
-                    text = '0' + "0:" + span.TotalSeconds.ToString();
+                    text = "00:" + span.TotalSeconds.ToString();
                     text = text.Remove(5);
                 }
                 else
                 {
-                    text = '0' + "0:0" + span.TotalSeconds.ToString();
+                    text = "00:0" + span.TotalSeconds.ToString();
                     text = text.Remove(5);
                 }
                 UIController.Instance.UpdateChestTimerValue(text);
-                Debug.Log('0' + "0:" + span.TotalSeconds.ToString());
+                Debug.Log("00:" + span.TotalSeconds.ToString());
             }
             else if (DataManager.Instance.GetKeyAmount() >= 1)
             {

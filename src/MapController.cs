@@ -811,9 +811,9 @@ public class MapController : MonoBehaviour
             Vector3 prevAxis = platformsList[index - 1].position;
             int angle = ballanceController.GetCrystalAngle();
             float[] curentPosition = new float[2];
-            curentPosition[0] = (float) (prevAxis.x * Mathf.Cos(angle) -
+            curentPosition[0] = (prevAxis.x * Mathf.Cos(angle) -
                                          prevAxis.z * Mathf.Sin(angle));
-            curentPosition[1] = (float) (prevAxis.x * Mathf.Sin(angle) +
+            curentPosition[1] = (prevAxis.x * Mathf.Sin(angle) +
                                          prevAxis.z * Mathf.Cos(angle));
             prevAxis = new Vector3(curentPosition[0], 1, curentPosition[1]).normalized;
             var crystalInst = Instantiate(crystalPref, platformsList[index - 1].position, Quaternion.identity, crystalParentObj);
@@ -840,9 +840,9 @@ public class MapController : MonoBehaviour
                 Vector3 prevAxis = platformsList[index-1].position;
                 int angle = ballanceController.GetCrystalAngle();
                 float[] curentPosition = new float[2];
-                curentPosition[0] = (float)(prevAxis.x * Mathf.Cos(angle) -
+                curentPosition[0] = (prevAxis.x * Mathf.Cos(angle) -
                                             prevAxis.z * Mathf.Sin(angle));
-                curentPosition[1] = (float)(prevAxis.x * Mathf.Sin(angle) +
+                curentPosition[1] = (prevAxis.x * Mathf.Sin(angle) +
                                             prevAxis.z * Mathf.Cos(angle));
                 prevAxis = new Vector3(curentPosition[0], 1, curentPosition[1]).normalized;
                 var keyInst = Instantiate(_keyPrefab.transform, platformsList[index-1].position, Quaternion.identity);
@@ -937,9 +937,9 @@ public class MapController : MonoBehaviour
             Vector3 prevAxis = platformsList[index - 1].position;
             int angle = ballanceController.GetNPCAngle();
             float[] curentPosition = new float[2];
-            curentPosition[0] = (float) (prevAxis.x * Mathf.Cos(angle) -
+            curentPosition[0] = (prevAxis.x * Mathf.Cos(angle) -
                                          prevAxis.z * Mathf.Sin(angle));
-            curentPosition[1] = (float) (prevAxis.x * Mathf.Sin(angle) +
+            curentPosition[1] = (prevAxis.x * Mathf.Sin(angle) +
                                          prevAxis.z * Mathf.Cos(angle));
             prevAxis = new Vector3(curentPosition[0], 1, curentPosition[1]).normalized;
             var npcInst = Instantiate(NPCPref, platformsList[index - 1].position, Quaternion.identity, NPCParentObj);
