@@ -133,8 +133,7 @@ public class BalanceController : MonoBehaviour
 
     public float GetPlatformRadius()
     {
-        float radius = UnityEngine.Random.Range(minPlatformSpawnRadius, maxPlatformSpawnRadius);
-        return radius;
+        return UnityEngine.Random.Range(minPlatformSpawnRadius, maxPlatformSpawnRadius);
     }
 
     public int GetPlatformAngle(float radius)
@@ -202,8 +201,7 @@ public class BalanceController : MonoBehaviour
         // 1..1.3 and the passed radius is ignored.
         if ((angle < 40 || angle > 120) && (prevAngle < 40 || prevAngle > 120))
         {
-            float newRadius = UnityEngine.Random.Range(1f, 1.3f);
-            return newRadius;
+            return UnityEngine.Random.Range(1f, 1.3f);
         }
         else
         {

@@ -86,8 +86,7 @@ public class ChestController : MonoBehaviour
                     }
                     else
                     {
-                        TimerOn = DateTime.Now;
-                        TimerOn = TimerOn.AddHours(hours);
+                        TimerOn = DateTime.Now.AddHours(hours);
                         // Stored with the current culture's format. OpenTimer parses it with
                         // Convert.ToDateTime under the current culture, so both must agree.
                         DataManager.Instance.SetChestTime(TimerOn.ToString());

@@ -478,7 +478,6 @@ public class MapController : MonoBehaviour
     /// </summary>
     private void CheckForIntersection(Vector3 currP, float prevR, int angle)
     {
-        int platformCountInThisBranch = callingBranch[branchNumber];
         for (int i = 2; i<indexesTinyPart; i++)
         {
             float distance = Vector3.Distance(currP, platformsBranchPlatformList[i].position);
@@ -497,7 +496,6 @@ public class MapController : MonoBehaviour
     /// </summary>
     private void CheckForIntersectionAfter(Vector3 currP, float prevR, int angle)
     {
-        int platformCount = callingBranch[branchNumber];
         for (int i = 2; i < indexesTinyPart; i++)
         {
             float distance = Vector3.Distance(currP, platformsBranchPlatformList[i].position);
@@ -521,8 +519,6 @@ public class MapController : MonoBehaviour
     private void RotatePlatformUntilSetBetweenAfter(Vector3 currP, int a, float prevR, int angle)
     {
         Vector3 pos = currP;
-        float prevPosR = cachedCurrRadiusPlatform;
-        float currPosR = prevPosTinyPart[a];
 
         while (true)
         {
@@ -564,8 +560,6 @@ public class MapController : MonoBehaviour
     private void RotatePlatformUntilSetBetween(Vector3 currP, int a, float prevR, int angle)
     {
         Vector3 pos = currP;
-        float prevPosR = cachedCurrRadiusPlatform;
-        float currPosR = prevPosTinyPart[a];
 
         while (true)
         {
@@ -613,7 +607,6 @@ public class MapController : MonoBehaviour
 
     private void CheckIfNewPositonEmpty(Vector3 currP, float prevR, int angle)
     {
-        Vector3 pos = currP;
         if(rotatedPlatformPosision[0] == 0)
         {
             float calcDistance = prevR + cachedCurrRadiusPlatform;
@@ -626,7 +619,6 @@ public class MapController : MonoBehaviour
             curentPosition[1] = (axis.x * Mathf.Sin(angle * Mathf.Deg2Rad) +
                             axis.z * Mathf.Cos(angle * Mathf.Deg2Rad) + cachedPrevPos.z); 
 
-            pos = new Vector3(curentPosition[0], pos.y, curentPosition[1]);
             rotatedPlatformPosision[0] = curentPosition[0];
             rotatedPlatformPosision[1] = curentPosition[1];
         }

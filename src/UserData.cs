@@ -14,13 +14,11 @@ public static class UserData
     public static bool CheckLogin2DaysInARow()
     {
         DateTime previousDate;
-        DateTime dateTimeNow;
         // On first run today's date is stored, so it parses back as today and the check returns
         // false. The date is written and read with the invariant culture so both sides agree.
         if (PlayerPrefs.GetString("lastOpenedDate") == "")
         {
-            dateTimeNow = DateTime.Now;
-            todayDate= dateTimeNow.ToString(CultureInfo.InvariantCulture);
+            todayDate= DateTime.Now.ToString(CultureInfo.InvariantCulture);
             PlayerPrefs.SetString("lastOpenedDate", todayDate);
         }
         previousDate = Convert.ToDateTime(PlayerPrefs.GetString("lastOpenedDate"), CultureInfo.InvariantCulture);
@@ -47,8 +45,7 @@ public static class UserData
                 {
                     return true;
                 }
-                dateTimeNow = DateTime.Now;
-                todayDate = dateTimeNow.ToString(CultureInfo.InvariantCulture);
+                todayDate = DateTime.Now.ToString(CultureInfo.InvariantCulture);
                 PlayerPrefs.SetString("lastOpenedDate", todayDate);
             }
         }
@@ -58,8 +55,7 @@ public static class UserData
             {
                 return true;
             }
-            dateTimeNow = DateTime.Now;
-            todayDate = dateTimeNow.ToString(CultureInfo.InvariantCulture);
+            todayDate = DateTime.Now.ToString(CultureInfo.InvariantCulture);
             PlayerPrefs.SetString("lastOpenedDate", todayDate);
         }
             
@@ -75,11 +71,9 @@ public static class UserData
     public static bool CheckLogin7DaysInARow()
     {
         DateTime previousDate;
-        DateTime dateTimeNow;
         if (PlayerPrefs.GetString("lastOpenedDate") == "")
         {
-            dateTimeNow = DateTime.Now;
-            todayDate= dateTimeNow.ToString(CultureInfo.InvariantCulture);
+            todayDate= DateTime.Now.ToString(CultureInfo.InvariantCulture);
             PlayerPrefs.SetString("lastOpenedDate", todayDate);
         }
         previousDate = Convert.ToDateTime(PlayerPrefs.GetString("lastOpenedDate"), CultureInfo.InvariantCulture);
@@ -112,8 +106,7 @@ public static class UserData
                     PlayerPrefs.SetInt("DaysLoginInARow",daysIndex);
                     return true;
                 }
-                dateTimeNow = DateTime.Now;
-                todayDate = dateTimeNow.ToString(CultureInfo.InvariantCulture);
+                todayDate = DateTime.Now.ToString(CultureInfo.InvariantCulture);
                 PlayerPrefs.SetString("lastOpenedDate", todayDate);
             }
         }
@@ -125,8 +118,7 @@ public static class UserData
                 PlayerPrefs.SetInt("DaysLoginInARow",daysIndex);
                 return true;
             }
-            dateTimeNow = DateTime.Now;
-            todayDate = dateTimeNow.ToString(CultureInfo.InvariantCulture);
+            todayDate = DateTime.Now.ToString(CultureInfo.InvariantCulture);
             PlayerPrefs.SetString("lastOpenedDate", todayDate);
         }
         daysIndex = 0;

@@ -89,8 +89,7 @@ public class WalletManager : MonoBehaviour
         if (amount >= 0)
         {
             currency = DataManager.Instance.GetCrystal();
-            int temp = currency;
-            temp = temp - amount;
+            int temp = currency - amount;
             if (temp >= 0)
             {
                 DataManager.Instance.SaveCrystal(temp);
