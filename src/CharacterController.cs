@@ -281,7 +281,7 @@ public class CharacterController : MonoBehaviour
             Vector3 platformPos = new Vector3(_currPlatformController.transform.position.x, 1, _currPlatformController.transform.position.z);
             // Moves at most 0.1 units toward the platform centre at y = 1. For example, hero at
             // (0,1,0) and platform at (1,1,0) gives (0.1,1,0).
-            Vector3 movePos = Vector3.MoveTowards(base.gameObject.transform.position, platformPos, 0.1f);
+            Vector3 movePos = Vector3.MoveTowards(transform.position, platformPos, 0.1f);
 
             gameController.ResetCharacterSkinPosition(movePos);
 

@@ -195,7 +195,7 @@ public class GameController : MonoBehaviour {
         thisCharacter.SetParent(MapController.Instance.platformsList[0]);
         thisCharacter.localPosition = pos;
         characterController = thisCharacter.GetComponent<CharacterController>();
-        // The active skin is offset half a unit left and one unit up inside the character.
+        // The active skin is offset 0.4 of a unit left and one unit up inside the character.
         characterController.skins[PlayerPrefs.GetInt("CurrentSkinIndex")].transform.localPosition = new Vector3(0.4f * -1, 1f, 0f);
     }
     public void ResetCharacterSkinPosition(Vector3 newPos) {
