@@ -572,7 +572,7 @@ public class MapController : MonoBehaviour
                 // If the loop left on its first pass, nothing was written to
                 // rotatedPlatformPosision. While its x is still 0 from ResetBranch, this fills in
                 // the position one degree further on.
-                CheckIfNewPositonEmpty(currP, prevR, angle);
+                CheckIfNewPositonEmpty(prevR, angle);
                 Vector3 line1 = new Vector3(pos.x, 1, pos.z);
                 Vector3 line2 = new Vector3(platformsBranchPlatformList[a].position.x, 1, platformsBranchPlatformList[a].position.z);
                 Debug.DrawLine(line1, line2, Color.red, distance);
@@ -605,7 +605,7 @@ public class MapController : MonoBehaviour
         }
     }
 
-    private void CheckIfNewPositonEmpty(Vector3 currP, float prevR, int angle)
+    private void CheckIfNewPositonEmpty(float prevR, int angle)
     {
         if(rotatedPlatformPosision[0] == 0)
         {
